@@ -1,0 +1,18 @@
+#region
+using UnityEngine;
+
+#endregion
+
+namespace GoogleMobileAds.Api
+{
+    public enum PurchaseResolutionType
+    {
+        /// <summary>
+        /// Failure is 0, so an unset value reads as a failure.
+        /// </summary>
+        Failure = 0,
+        Success = 1,
+        Cancelled = 2,
+        InvalidProduct = 3,
+    }
+}
