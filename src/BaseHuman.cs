@@ -433,7 +433,7 @@ public class BaseHuman : MonoBehaviour {
         iTween.RotateTo(MWeapon, iTween.Hash("time", 0.25f, "rotation", new Vector3(0, 0, currentAngle)));
     }
 
-    public void DropWeapon(bool useForce) {
+    public void DropWeapon(bool useForce = false) {
         // Drops an item only when a non-hand weapon holds rounds or is not a gun. Item data is id,
         // magazine, stacks, direction.
         if (GunClass.WeaponInfo != null && (GunClass.cBullet != 0 || GunClass.WeaponInfo.IsGun == false) && CurrentWeaponId != BaseHuman.HandWeaponId) {
@@ -541,7 +541,7 @@ public class BaseHuman : MonoBehaviour {
         SpawnBloodEffect(tempp, (int)blood_type, ishead ? 1 : 0);
     }
 
-    public void TakeBeatDamage(float damage, float xforce, float yforce, Vector3 desPosition, bool ishead) {
+    public void TakeBeatDamage(float damage, float xforce, float yforce, Vector3 desPosition, bool ishead = false) {
         if (IsBlockDamage) {
             return;
         }

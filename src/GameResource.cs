@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using Assets.Scripts;
 using Assets.Scripts.Game.Map;
+using EnemyBehaviors;
 /// <summary>
 /// ここは、ゲームに使うリソースをロード、管理するスクリプトである。
 /// </summary>
@@ -502,6 +503,22 @@ public class GameResource : MonoBehaviour
         mapGamePrefab = mapGamePrefabs.ToArray();
     }
     static Dictionary<string, AudioClip> auidoClips = new Dictionary<string, AudioClip>();
+    /// <summary>
+    /// 血の種類：ShootHead (2) はヒットのアニメーションを出す
+    /// </summary>
+    public enum MGameBloodType
+    {
+        Shoot = 1,
+        ShootHead,
+    }
+    /// <summary>
+    /// 血のエフェクト：Head (2) は頭の血を使う
+    /// </summary>
+    public enum MGameBloodEffectType
+    {
+        Normal = 1,
+        Head,
+    }
     public enum MAudioClipType
     {
         Weapon,

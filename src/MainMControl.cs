@@ -186,7 +186,7 @@ public class MainMControl : MonoBehaviour
 		PlayerPrefs.SetInt ("followus", 1);
 		Application.OpenURL ("https://www.facebook.com/sytevel");
 		if (pFocus == ShopPanel) {
-			ShopPanel.transform.FindChild ("btnGem").GetComponent<ShopMenu> ().InitShop ();
+			ShopPanel.GetComponent<ShopMenu> ().InitShop ();
 		}
 	}
 
@@ -195,7 +195,7 @@ public class MainMControl : MonoBehaviour
 		PlayerPrefs.SetInt ("followus", 1);
 		Application.OpenURL ("https://twitter.com/sytevel");
 		if (pFocus == ShopPanel) {
-			ShopPanel.transform.FindChild ("btnGem").GetComponent<ShopMenu> ().InitShop ();
+			ShopPanel.GetComponent<ShopMenu> ().InitShop ();
 
 		}
 	}

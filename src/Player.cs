@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using Assets.Scripts.Game.Map;
 using Assets.Scripts.MenuControl;
-using Assets.Scripts.Weapon;
-using Assets.Scripts.Sound;
 
 public class Player : BaseHuman
 {

@@ -479,7 +479,7 @@ public class UIManager : MonoBehaviour
         {
 
 
-            DontDestroyOnLoadSingleton<Assets.Scripts.Wind.Ads.AdMediaSettingMono>.Instance.ShowFullAd();
+            DontDestroyOnLoadSingleton<UAdMono>.Instance.ShowFullAd();
 
         }
 

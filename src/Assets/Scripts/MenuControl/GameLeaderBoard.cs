@@ -23,6 +23,7 @@ namespace Assets.Scripts.MenuControl
                 _leaderBoardReq = gameObject.GetComponent<LeaderBoardReq>();
                 _leaderBoardReq.AddScoreSuccess += OnAddScoreResult;
                 _leaderBoardReq.GetScoreListSuccess += OnGetScoreResult;
+                _leaderBoardReq.ErrorConnect += OnGetScoreResult;
             }
 
             for (int i = 1; i <= 5; i++)
@@ -60,6 +61,7 @@ namespace Assets.Scripts.MenuControl
             {
                 _leaderBoardReq.AddScoreSuccess -= OnAddScoreResult;
                 _leaderBoardReq.GetScoreListSuccess -= OnGetScoreResult;
+                _leaderBoardReq.ErrorConnect -= OnGetScoreResult;
             }
         }
 

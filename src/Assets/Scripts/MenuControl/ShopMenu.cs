@@ -3,7 +3,6 @@ using UnityEngine.Purchasing;
 using UnityEngine.Advertisements;
 using System;
 using EnemyBehaviors;
-using Assets.Scripts.ExtensionsMethods;
 
 namespace Assets.Scripts.MenuControl
 {
@@ -155,11 +154,11 @@ namespace Assets.Scripts.MenuControl
 				step3Obj.SetActive (true);
 				foreach (ShopItem _itemData in PlayerData.current.Shopdata) {
 					if (!_itemData.IsBuy) {
-						ShowButton (_itemData.ItemId, "購入する");
+						ShowButton (_itemData.ItemId, "Buy");
 					} else if (_itemData.IsUsed) {
-						ShowButton (_itemData.ItemId, "使用中");
+						ShowButton (_itemData.ItemId, "NoUseButton");
 					} else {
-						ShowButton (_itemData.ItemId, "装備している");
+						ShowButton (_itemData.ItemId, "UseButton");
 					}
 
 				}
@@ -198,7 +197,7 @@ namespace Assets.Scripts.MenuControl
 				_data.IsUsed = true;
 				if (_data.Type == 0) 
 				{
-					PlayerData.current.BuyDefaultWeapon = int.Parse (_data.ItemId);
+					PlayerData.current.BuyDefaultWeapon = int.Parse (_data.ItemId.Split ('_') [1]);
 				}
 			}
 			ChangeMessage ("使用する武器を変更したよ");

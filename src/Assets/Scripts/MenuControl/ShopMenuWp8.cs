@@ -103,7 +103,7 @@ namespace Assets.Scripts.MenuControl
 				_data.IsUsed = true;
 				if (_data.Type == 0) 
 				{
-					PlayerData.current.BuyDefaultWeapon = int.Parse (_data.ItemId);
+					PlayerData.current.BuyDefaultWeapon = int.Parse (_data.ItemId.Split ('_') [1]);
 				}
 			}
 			 

@@ -2,7 +2,7 @@ using System;
 
 namespace EnemyBehaviors
 {
-	class MapSaveData2
+	class SomeResourcedata
 	{
 		public int Id = 0;
 		public int Type;

@@ -1,0 +1,7 @@
+/// <summary>
+/// Sorting layer names.
+/// </summary>
+public static class LayerType
+{
+    public const string Weapon = "Weapon";
+}

@@ -1,0 +1,112 @@
+// The start: a console program standing in for Unity's player. It loads the first scene, runs the player loop in
+// game time and reads one command a line from standard input (see README.md); the end of input quits.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+static class Program
+{
+    static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
+
+    static void Main()
+    {
+        Console.OutputEncoding = Encoding.UTF8;
+        Engine.LoadScene("Loading");
+        Engine.Run(0.5f);
+        string line;
+        while (!Engine.HasQuit && (line = Console.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#")) continue;
+            Console.WriteLine("> " + line);
+            try { Execute(line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)); }
+            catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException) { Console.WriteLine("bad command: " + e.Message); }
+        }
+        if (!Engine.HasQuit)
+        {
+            Application.Quit();
+            Engine.Frame();
+        }
+    }
+
+    static void Execute(string[] w)
+    {
+        switch (w[0])
+        {
+            case "click": Find(w[1])?.SendMessage("OnClick"); break;
+            case "send": Find(w[1])?.SendMessage(w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null); break;
+            case "set": Set(Find(w[1]), string.Join(" ", w.Skip(2))); break;
+            case "key": Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); break;
+            case "mouse": Input.Mouse(w[1] != "off", w[1] == "off" ? Vector3.zero : new Vector3(F(w[1]), F(w[2]), 0)); break;
+            case "stick":
+                var controller = (TouchController)UnityEngine.Object.FindObjectOfType(typeof(TouchController));
+                if (controller == null) { Console.WriteLine("no touch sticks here"); return; }
+                TouchStick stick = controller.GetStick(int.Parse(w[1]));
+                if (w[2] == "off") stick.Release();
+                else stick.Hold(new Vector2(F(w[2]), F(w[3])));
+                break;
+            case "wait": Engine.Run(F(w[1])); return;
+            case "show": Show(w.Length > 1 ? w[1] : null); return;
+            case "quit": Application.Quit(); break;
+            default: Console.WriteLine("unknown command " + w[0]); return;
+        }
+        Engine.Frame();
+    }
+
+    static float F(string s) { return float.Parse(s, Inv); }
+
+    static GameObject Find(string path)
+    {
+        GameObject go = GameObject.Find(path);
+        if (go == null) Console.WriteLine("no active object " + path);
+        return go;
+    }
+
+    // Typing into a label, or moving a slider, toggle or popup list.
+    static void Set(GameObject go, string value)
+    {
+        if (go == null) return;
+        if (go.GetComponent<UISlider>() != null) go.GetComponent<UISlider>().value = F(value);
+        else if (go.GetComponent<UIToggle>() != null) go.GetComponent<UIToggle>().value = bool.Parse(value);
+        else if (go.GetComponent<UIPopupList>() != null) go.GetComponent<UIPopupList>().value = value;
+        else if (go.GetComponent<UILabel>() != null) go.GetComponent<UILabel>().text = value;
+        else Console.WriteLine("nothing to set on " + go.name);
+    }
+
+    // What a person would see: the active objects, their texts, sprites and values, then the frame's GUI texts.
+    static void Show(string path)
+    {
+        if (path == null)
+            foreach (GameObject root in Engine.LiveObjects().Where(o => o.transform.parent == null)) Print(root, 0);
+        else if (Find(path) != null) Print(Find(path), 0);
+        foreach (string text in GUI.texts) Console.WriteLine("GUI: " + text);
+    }
+
+    static void Print(GameObject go, int depth)
+    {
+        if (!go.activeSelf) return;
+        var sb = new StringBuilder(new string(' ', depth * 2) + go.name);
+        Vector3 p = go.transform.position;
+        if (go.transform.parent == null || go.GetComponent<UIPanel>() != null || go.GetComponent<BaseHuman>() != null || go.GetComponent<Item>() != null)
+            sb.AppendFormat(Inv, " at ({0:0.##}, {1:0.##})", p.x, p.y);
+        foreach (Component c in go.GetComponents<Component>())
+        {
+            switch (c)
+            {
+                case UILabel l: sb.Append(" \"" + l.text + "\""); break;
+                case UISprite s: sb.Append(" sprite=" + s.spriteName); break;
+                case UISlider s: sb.AppendFormat(Inv, " value={0:0.##}", s.value); break;
+                case UIToggle t: sb.Append(" value=" + t.value); break;
+                case UIPopupList l: sb.Append(" value=" + l.value); break;
+                case SpriteRenderer r when r.sprite != null: sb.Append(" sprite=" + r.sprite.name); break;
+                case BaseHuman h: sb.AppendFormat(Inv, " hp={0:0}/{1:0} life={2} weapon={3}{4}", h.HP, h.MaxHp, h.Life, h.CurrentWeaponId, h.IsDead ? " dead" : ""); break;
+                case AudioSource a when a.clip != null: sb.Append(" audio=" + a.clip.name + (a.playing ? " playing" : "")); break;
+                case Animator a when a.state.Length > 0: sb.Append(" animation=" + a.state); break;
+            }
+        }
+        Console.WriteLine(sb);
+        foreach (Transform child in Enumerable.Range(0, go.transform.childCount).Select(go.transform.GetChild)) Print(child.gameObject, depth + 1);
+    }
+}

@@ -1,0 +1,23 @@
+// Stands in for Unity Ads: an ad is always ready, and showing it ends Finished.
+using System;
+
+namespace UnityEngine.Advertisements
+{
+    public enum ShowResult { Failed, Skipped, Finished }
+
+    public class ShowOptions
+    {
+        public Action<ShowResult> resultCallback;
+    }
+
+    public static class Advertisement
+    {
+        public static bool IsReady(string placementId) { return true; }
+
+        public static void Show(string placementId, ShowOptions options)
+        {
+            Debug.Log("Unity Ads: showing " + placementId);
+            if (options != null && options.resultCallback != null) options.resultCallback(ShowResult.Finished);
+        }
+    }
+}
