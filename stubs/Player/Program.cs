@@ -57,9 +57,20 @@ static class Program
 
     static float F(string s) { return float.Parse(s, Inv); }
 
+    // A path as GameObject.Find takes it; a last part "name#N" picks the Nth active child of that name, from 0.
     static GameObject Find(string path)
     {
-        GameObject go = GameObject.Find(path);
+        int hash = path.LastIndexOf('#');
+        int slash = path.LastIndexOf('/');
+        GameObject go;
+        if (hash > slash && slash > 0)
+        {
+            GameObject parent = GameObject.Find(path.Substring(0, slash));
+            string name = path.Substring(slash + 1, hash - slash - 1);
+            go = parent == null ? null : Enumerable.Range(0, parent.transform.childCount).Select(i => parent.transform.GetChild(i).gameObject)
+                .Where(c => c.name == name && c.activeSelf).ElementAtOrDefault(int.Parse(path.Substring(hash + 1)));
+        }
+        else go = GameObject.Find(path);
         if (go == null) Console.WriteLine("no active object " + path);
         return go;
     }
@@ -80,7 +91,7 @@ static class Program
     {
         if (path == null)
             foreach (GameObject root in Engine.LiveObjects().Where(o => o.transform.parent == null)) Print(root, 0);
-        else if (Find(path) != null) Print(Find(path), 0);
+        else if (Find(path) is GameObject go) Print(go, 0);
         foreach (string text in GUI.texts) Console.WriteLine("GUI: " + text);
     }
 
@@ -91,6 +102,8 @@ static class Program
         Vector3 p = go.transform.position;
         if (go.transform.parent == null || go.GetComponent<UIPanel>() != null || go.GetComponent<BaseHuman>() != null || go.GetComponent<Item>() != null)
             sb.AppendFormat(Inv, " at ({0:0.##}, {1:0.##})", p.x, p.y);
+        else if (go.GetComponent<UILabel>() != null && go.transform.localPosition != Vector3.zero)
+            sb.AppendFormat(Inv, " at ({0:0.##}, {1:0.##})", go.transform.localPosition.x, go.transform.localPosition.y);
         foreach (Component c in go.GetComponents<Component>())
         {
             switch (c)
