@@ -255,7 +255,7 @@ namespace UnityEngine
         {
             for (Type t = source.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (f.IsPublic && !f.IsInitOnly && !f.IsNotSerialized && Serializable(f.FieldType))
+                    if (f.IsPublic && !f.IsInitOnly && Serializable(f.FieldType))
                         f.SetValue(target, CopyValue(f.GetValue(source), map));
         }
 
