@@ -21,6 +21,7 @@ public abstract class GameTest : IDisposable
     {
         Environment.SetEnvironmentVariable("GAME_DATA", DataFolder);
         Environment.SetEnvironmentVariable("GAME_SCREEN", null);
+        Environment.SetEnvironmentVariable("GAME_SEED", "1");
         Console.SetOut(log);
         Engine.Reset();
         PlayerData.current = null;

@@ -529,6 +529,7 @@ namespace UnityEngine
             Application.targetFrameRate = -1;
             Input.Clear();
             PlayerPrefs.Reload();
+            Random.Reseed();
         }
     }
 }

@@ -172,6 +172,8 @@ namespace UnityEngine
             return int.TryParse(Environment.GetEnvironmentVariable("GAME_SEED"), out seed) ? new System.Random(seed) : new System.Random();
         }
 
+        internal static void Reseed() { rng = NewRng(); }
+
         // Integer max is excluded, as in Unity; float max is included.
         public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
