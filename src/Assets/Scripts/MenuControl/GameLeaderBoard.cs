@@ -203,6 +203,7 @@ namespace Assets.Scripts.MenuControl
             {
                 transform.FindChild("lb" + i + "Name").GetComponent<UILabel>().text = string.Empty;
                 transform.FindChild("lb" + i + "Point").GetComponent<UILabel>().text = string.Empty;
+                transform.FindChild("lb" + i + "Rank").GetComponent<UILabel>().text = string.Empty;
             }
             int rank = 1;
             while (rank <= 5 && rank <= data.Count())
