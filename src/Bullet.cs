@@ -44,7 +44,7 @@ public class Bullet : MonoBehaviour
             return;
         }
         transform.position = to;
-        if (to.x < -2f || to.x > 10f || to.y < -5f || to.y > 5f)
+        if (Assets.Scripts.Game.Physic.Destroyer.IsOffPlayArea(to))
         {
             ObjectPool.current.PoolObject(gameObject);
         }

@@ -81,8 +81,7 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        internal bool playing;
-        public void Play() { playing = true; }
+        public void Play() { }
     }
 
     // Keeps what the code sets, so it can be read back.

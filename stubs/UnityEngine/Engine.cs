@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -504,7 +503,6 @@ namespace UnityEngine
                 if (!root.persistent) DestroyNow(root);
             string[] scenes = Directory.GetFiles(System.IO.Path.Combine(DataFolder, "Scenes"), "*.layout").Select(f => System.IO.Path.GetFileNameWithoutExtension(f)).OrderBy(n => n, StringComparer.Ordinal).ToArray();
             List<GameObject> built = Layout.Build(System.IO.Path.Combine(DataFolder, "Scenes", name + ".layout"));
-            SceneManager.activeScene = name;
             foreach (GameObject go in built) AddRoot(go);
             foreach (GameObject go in built) Enable(go);
             if (firstSceneLoaded)

@@ -137,12 +137,13 @@ namespace UnityEngine
         internal static void Step()
         {
             List<Collider2D> all = Colliders(-1).ToList();
+            var bodies = new HashSet<GameObject>(all.Where(c => c.GetComponent<Rigidbody2D>() != null).Select(c => c.gameObject));
             var now = new HashSet<KeyValuePair<Collider2D, Collider2D>>();
             foreach (Collider2D a in all.Where(c => c.isTrigger))
                 foreach (Collider2D b in all)
                 {
                     if (a == b || a.gameObject == b.gameObject || (b.isTrigger && b.GetHashCode() < a.GetHashCode())) continue;
-                    if (a.GetComponent<Rigidbody2D>() == null && b.GetComponent<Rigidbody2D>() == null) continue;
+                    if (!bodies.Contains(a.gameObject) && !bodies.Contains(b.gameObject)) continue;
                     if (Touch(a, b)) now.Add(new KeyValuePair<Collider2D, Collider2D>(a, b));
                 }
             foreach (var pair in now.Where(p => !touching.Contains(p)).ToList()) Tell(pair, "OnTriggerEnter2D");

@@ -3,8 +3,6 @@ namespace UnityEngine.SceneManagement
 {
     public static class SceneManager
     {
-        internal static string activeScene;
-
         public static void LoadScene(string sceneName) { Engine.RequestScene(sceneName); }
     }
 }

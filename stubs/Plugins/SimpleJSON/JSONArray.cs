@@ -26,10 +26,9 @@ namespace SimpleJSON
 
 		public override string ToString(string aPrefix)
 		{
-			string inner = aPrefix == null ? null : aPrefix + "\t";
 			var parts = new List<string>();
-			foreach (JSONNode n in list) parts.Add(n.ToString(inner));
-			return Join("[", parts, "]", aPrefix);
+			foreach (JSONNode n in list) parts.Add(n.ToString(aPrefix));
+			return "[" + string.Join(",", parts) + "]";
 		}
 	}
 }

@@ -23,11 +23,10 @@ namespace SimpleJSON
 
 		public override string ToString(string aPrefix)
 		{
-			string inner = aPrefix == null ? null : aPrefix + "\t";
 			var parts = new List<string>();
 			foreach (KeyValuePair<string, JSONNode> kv in dict)
-				parts.Add(Quote(kv.Key) + ":" + (inner == null ? "" : " ") + kv.Value.ToString(inner));
-			return Join("{", parts, "}", aPrefix);
+				parts.Add(Quote(kv.Key) + ":" + kv.Value.ToString(aPrefix));
+			return "{" + string.Join(",", parts) + "}";
 		}
 	}
 }

@@ -16,7 +16,7 @@ namespace SimpleJSON
 		public virtual IEnumerable<JSONNode> Childs { get { yield break; } }
 
 		public override string ToString() { return ToString(null); }
-		/// <summary>JSON text of the node; a non-null aPrefix lays containers out over lines, indented from aPrefix.</summary>
+		/// <summary>JSON text of the node.</summary>
 		public virtual string ToString(string aPrefix) { return ""; }
 
 		public virtual int AsInt { get { return 0; } set { } }
@@ -59,13 +59,6 @@ namespace SimpleJSON
 			return sb.Append('"').ToString();
 		}
 
-		internal static string Join(string aOpen, List<string> aParts, string aClose, string aPrefix)
-		{
-			if (aPrefix == null) return aOpen + string.Join(",", aParts) + aClose;
-			if (aParts.Count == 0) return aOpen + aClose;
-			string inner = aPrefix + "\t";
-			return aOpen + "\n" + inner + string.Join(",\n" + inner, aParts) + "\n" + aPrefix + aClose;
-		}
 
 		public static JSONNode Parse(string aJSON)
 		{

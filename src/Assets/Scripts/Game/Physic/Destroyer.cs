@@ -9,11 +9,15 @@ namespace Assets.Scripts.Game.Physic
     {
         void Update()
         {
-            Vector3 position = transform.position;
-            if (position.x < -2f || position.x > 10f || position.y < -5f || position.y > 5f)
+            if (IsOffPlayArea(transform.position))
             {
                 Destroy(gameObject);
             }
+        }
+
+        public static bool IsOffPlayArea(Vector3 position)
+        {
+            return position.x < -2f || position.x > 10f || position.y < -5f || position.y > 5f;
         }
     }
 }
