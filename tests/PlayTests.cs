@@ -171,6 +171,28 @@ public class PlayTests : GameTest
     }
 
     [Fact]
+    public void AppPauseStopsTimeAndHoldsTheBotsUntilThePlayerResumes()
+    {
+        GameManager manager = Play(0);
+        Enemy bot = Spawn("7,0,0,7,-0.5,0,4,0_-1_-1_-1_-1_-1,100,0,2,2,12,2;3;-0.5,0,10,0");
+        Engine.Run(0.2f);
+        Engine.Pause(true);
+        float x = bot.transform.position.x;
+        Engine.Run(1f);
+        Assert.True(Time.timeScale == 0f && manager.IsPause && ThePlayer.IsLockMove);
+        Engine.Pause(false);
+        Engine.Run(1f);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(x, bot.transform.position.x);
+
+        Input.Press(KeyCode.Escape);
+        Engine.Frame();
+        Engine.Run(1f);
+        Assert.False(manager.IsPause || ThePlayer.IsLockMove);
+        Assert.True(bot.transform.position.x < x - 0.5f);
+    }
+
+    [Fact]
     public void HudFollowsBulletsHpHeartsAndKills()
     {
         GameManager manager = Play(0);

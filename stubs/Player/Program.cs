@@ -47,6 +47,7 @@ static class Program
                 if (w[2] == "off") stick.Release();
                 else stick.Hold(new Vector2(F(w[2]), F(w[3])));
                 break;
+            case "pause": Engine.Pause(w[1] == "on"); break;
             case "wait": Engine.Run(F(w[1])); return;
             case "show": Show(w.Length > 1 ? w[1] : null); return;
             case "quit": Application.Quit(); break;

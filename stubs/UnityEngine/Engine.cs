@@ -492,6 +492,12 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in ActiveBehaviours(false)) Send(mb, "OnApplicationQuit");
         }
 
+        /// <summary>Sends OnApplicationPause to every behaviour: the app goes to the background (true) or comes back.</summary>
+        public static void Pause(bool paused)
+        {
+            foreach (MonoBehaviour mb in ActiveBehaviours(false)) Send(mb, "OnApplicationPause", paused, true);
+        }
+
         // ---------- scenes ----------
 
         internal static void RequestScene(string name) { pendingScene = name; }
