@@ -87,13 +87,15 @@ static class Program
         else Console.WriteLine("nothing to set on " + go.name);
     }
 
-    // What a person would see: the active objects, their texts, sprites and values, then the frame's GUI texts.
+    // What a person would see: the active objects, their texts, sprites, scales, colours, values and volumes, then the
+    // frame's GUI texts and the listener's volume.
     static void Show(string path)
     {
         if (path == null)
             foreach (GameObject root in Engine.LiveObjects().Where(o => o.transform.parent == null)) Print(root, 0);
         else if (Find(path) is GameObject go) Print(go, 0);
         foreach (string text in GUI.texts) Console.WriteLine("GUI: " + text);
+        Console.WriteLine(string.Format(Inv, "volume {0:0.##}", AudioListener.volume));
     }
 
     static void Print(GameObject go, int depth)
@@ -105,22 +107,31 @@ static class Program
             sb.AppendFormat(Inv, " at ({0:0.##}, {1:0.##})", p.x, p.y);
         else if (go.GetComponent<UILabel>() != null && go.transform.localPosition != Vector3.zero)
             sb.AppendFormat(Inv, " at ({0:0.##}, {1:0.##})", go.transform.localPosition.x, go.transform.localPosition.y);
+        Vector3 scale = go.transform.localScale;
+        if (scale.x != 1 || scale.y != 1 || scale.z != 1) sb.AppendFormat(Inv, " scale=({0:0.##}, {1:0.##})", scale.x, scale.y);
         foreach (Component c in go.GetComponents<Component>())
         {
             switch (c)
             {
                 case UILabel l: sb.Append(" \"" + l.text + "\""); break;
-                case UISprite s: sb.Append(" sprite=" + s.spriteName); break;
+                case UISprite s: sb.Append(" sprite=" + s.spriteName + Colour(s.color)); break;
                 case UISlider s: sb.AppendFormat(Inv, " value={0:0.##}", s.value); break;
                 case UIToggle t: sb.Append(" value=" + t.value); break;
                 case UIPopupList l: sb.Append(" value=" + l.value); break;
-                case SpriteRenderer r when r.sprite != null: sb.Append(" sprite=" + r.sprite.name); break;
+                case SpriteRenderer r: sb.Append((r.sprite != null ? " sprite=" + r.sprite.name : "") + Colour(r.color)); break;
                 case BaseHuman h: sb.AppendFormat(Inv, " hp={0:0}/{1:0} life={2} weapon={3}{4}", h.HP, h.MaxHp, h.Life, h.CurrentWeaponId, h.IsDead ? " dead" : ""); break;
-                case AudioSource a when a.clip != null: sb.Append(" audio=" + a.clip.name + (a.playing ? " playing" : "")); break;
+                case AudioSource a when a.clip != null: sb.AppendFormat(Inv, " audio={0} volume={1:0.##}{2}", a.clip.name, a.volume, a.playing ? " playing" : ""); break;
                 case Animator a when a.state.Length > 0: sb.Append(" animation=" + a.state); break;
             }
         }
         Console.WriteLine(sb);
         foreach (Transform child in Enumerable.Range(0, go.transform.childCount).Select(go.transform.GetChild)) Print(child.gameObject, depth + 1);
+    }
+
+    // A colour other than white, as " colour=(r, g, b, a)".
+    static string Colour(Color c)
+    {
+        if (c.r == 1 && c.g == 1 && c.b == 1 && c.a == 1) return "";
+        return string.Format(Inv, " colour=({0:0.##}, {1:0.##}, {2:0.##}, {3:0.##})", c.r, c.g, c.b, c.a);
     }
 }

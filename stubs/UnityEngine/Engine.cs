@@ -403,8 +403,6 @@ namespace UnityEngine
             invokes.Add(new InvokeEntry { owner = owner, method = m, at = time + delay, repeat = repeat });
         }
 
-        internal static void CancelInvokes(MonoBehaviour owner) { invokes.RemoveAll(i => i.owner == (object)owner); }
-
         static void RunInvokes()
         {
             foreach (InvokeEntry entry in invokes.ToArray())

@@ -13,7 +13,10 @@ public class UIButton : MonoBehaviour
 
 public class UISlider : MonoBehaviour
 {
-    public float value;
+    float current = 1f;
+
+    // Kept within 0..1, as NGUI does.
+    public float value { get { return current; } set { current = Mathf.Clamp(value, 0f, 1f); } }
 }
 
 public class UIToggle : MonoBehaviour
