@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using Assets.Scripts.Game.Map;
 using Assets.Scripts.MenuControl;
 using UnityEngine;
 using Xunit;
@@ -54,6 +57,32 @@ public abstract class GameTest : IDisposable
         Find<MainMControl>("MenuRoot").PlayMap(map);
         Engine.Run(1.5f);
         return GameManager.Instance;
+    }
+
+    protected static BaseMap Map(GameManager manager)
+    {
+        return (BaseMap)typeof(GameManager).GetField("mObjMap", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
+    }
+
+    protected static void Kill(BaseHuman human)
+    {
+        human.TakeDamage(10000, 0, 0, 0, human.transform.position, false);
+    }
+
+    protected static void RunUntil(Func<bool> done, float seconds)
+    {
+        for (double end = Engine.UnscaledTime + seconds; !done() && Engine.UnscaledTime < end;) Engine.Frame();
+        Assert.True(done(), "not reached in " + seconds + " s");
+    }
+
+    /// <summary>Kills every bot as it comes until the map is won.</summary>
+    protected static void Win(GameManager manager)
+    {
+        RunUntil(() =>
+        {
+            foreach (Enemy enemy in manager.GetAllEnemy().Where(e => !e.IsDead)) Kill(enemy);
+            return Map(manager).IsWin;
+        }, 30);
     }
 
     protected static T Find<T>(string path)

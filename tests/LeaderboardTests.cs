@@ -14,7 +14,6 @@ using Xunit;
 public class LeaderboardTests : GameTest
 {
     const string Panel = "MenuRoot/LeaderPanel/";
-    const string ReadUrl = "http://leaderboard.example/API/LeaderBoardReadData.php";
     const string WriteUrl = "http://leaderboard.example/API/LeaderBoardWriteData.php";
     readonly string proxy = Environment.GetEnvironmentVariable("HTTP_PROXY");
     Process server;
@@ -88,13 +87,13 @@ public class LeaderboardTests : GameTest
         Assert.Equal(("alice", "42"), (row.Username, row.Score));
 
         StartGame();
-        PlayerData.current.TotalKillBestScore = 7;
+        PlayerData.current.TotalKillBestScore = 12;
         Click("MenuRoot/MainPanel/btnLeaderBoard");
         Engine.Run(0.2f);
         Assert.Matches(new Regex("^ws[0-9]{4}$"), PlayerData.current.PlayerName);
         Assert.True(GameObject.Find(Panel + "enterNameInput") != null);
         Assert.Equal(PlayerData.current.PlayerName, Find<UILabel>(Panel + "enterName").text);
-        Assert.Equal("7", Find<UILabel>(Panel + "enterPosition").text);
+        Assert.Equal("12", Find<UILabel>(Panel + "enterPosition").text);
         Assert.Equal(("alice", "42", "1"), (Find<UILabel>(Panel + "lb1Name").text, Find<UILabel>(Panel + "lb1Point").text, Find<UILabel>(Panel + "lb1Rank").text));
         Assert.Equal(string.Empty, Find<UILabel>(Panel + "lb2Name").text);
         Assert.Null(GameObject.Find(Panel + "col"));
@@ -102,6 +101,13 @@ public class LeaderboardTests : GameTest
         Click(Panel + "topFriend");
         Engine.Run(0.2f);
         Assert.Equal((string.Empty, string.Empty), (Find<UILabel>(Panel + "lb1Name").text, Find<UILabel>(Panel + "lb1Rank").text));
+
+        Find<UILabel>(Panel + "enterName").text = "Bob.Smith,Jr";
+        Click(Panel + "edit");
+        Engine.Run(0.2f);
+        Assert.Equal("BobSmithJr", PlayerData.current.PlayerName);
+        Assert.Null(GameObject.Find(Panel + "edit"));
+        Assert.Equal(("BobSmithJr", "12", "2"), (Find<UILabel>(Panel + "lb2Name").text, Find<UILabel>(Panel + "lb2Point").text, Find<UILabel>(Panel + "lb2Rank").text));
     }
 
     [Fact]
@@ -114,10 +120,11 @@ public class LeaderboardTests : GameTest
         req.GetUserScore("bob", 3, new DateTime(2023, 12, 31), new DateTime(2024, 2, 28));
         Engine.Frame();
 
-        string tableKey = CryptoHelper.Md5Crypt(ReadUrl + "t_superswitch");
+        // MD5 of the read address + "t_superswitch" and of the read address + "bob17", in lower-case hex.
+        string tableKey = "71b05c009f36180f952fe4fed08435a1";
         Assert.Equal(new[]
         {
-            "POST " + WriteUrl + "?act=ADD&gt=t_superswitch&username=bob&score=17&key=" + CryptoHelper.Md5Crypt(ReadUrl + "bob17") + "&platform=WindowsEditor HTTP/1.1",
+            "POST " + WriteUrl + "?act=ADD&gt=t_superswitch&username=bob&score=17&key=e4929a6e0e34bbb726552b5eb6bdf13f&platform=WindowsEditor HTTP/1.1",
             "GET " + WriteUrl + "?act=RANK&gt=t_superswitch&iNum=5&wcStartDate=2024-01-30&wcEndDate=2024-02-01&key=" + tableKey + " HTTP/1.1",
             "GET " + WriteUrl + "?act=USER_RANK&gt=t_superswitch&iNum=3&wcStartDate=2023-12-31&wcEndDate=2024-02-29&key=" + tableKey + "&username=bob HTTP/1.1",
         }, lines);

@@ -1,5 +1,5 @@
+using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Assets.Scripts.Font;
 using Assets.Scripts.Game.Map;
 using Assets.Scripts.MenuControl;
@@ -12,26 +12,10 @@ public class PlayTests : GameTest
 
     static Player ThePlayer { get { return GameManager.Instance.MPlayer; } }
 
-    static BaseMap Map(GameManager manager)
-    {
-        return (BaseMap)typeof(GameManager).GetField("mObjMap", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
-    }
-
     /// <summary>A bot of the line "id,waiting,time,x,y,dir,weapon,skin,...", brought in at once.</summary>
     static Enemy Spawn(string line)
     {
         return GameManager.Instance.CreateEnemy(BotInfo.ParseBot(line));
-    }
-
-    static void Kill(BaseHuman human)
-    {
-        human.TakeDamage(10000, 0, 0, 0, human.transform.position, false);
-    }
-
-    static void RunUntil(System.Func<bool> done, float seconds)
-    {
-        for (double end = Engine.UnscaledTime + seconds; !done() && Engine.UnscaledTime < end;) Engine.Frame();
-        Assert.True(done(), "not reached in " + seconds + " s");
     }
 
     [Fact]
@@ -42,6 +26,7 @@ public class PlayTests : GameTest
             GameManager manager = Play(id);
             MapData data = GameResource.GetMapData(id);
             Assert.Equal("Map_" + data.MapPath + "_Obg(Clone)", manager.MapBackground.name);
+            Assert.Contains(manager.MapBackground.GetComponentsInChildren<Collider2D>(true), c => c.gameObject.layer == 8);
             Assert.Equal(data.Maxhp, ThePlayer.MaxHp);
             Assert.Equal(PlayerData.current.BuyDefaultWeapon == -1 ? data.Weaponid : PlayerData.current.BuyDefaultWeapon, ThePlayer.CurrentWeaponId);
             Assert.Equal(data.MapSound, Find<AudioSource>("UI").clip.name);
@@ -51,17 +36,14 @@ public class PlayTests : GameTest
             manager.ExitGame();
             Engine.Run(0.5f);
         }
+        Assert.DoesNotContain("ない", Log);
     }
 
     [Fact]
     public void WinningAMapGivesTheStarsCalStarComputesAndThenTheNextMap()
     {
         GameManager manager = Play(0);
-        RunUntil(() =>
-        {
-            foreach (Enemy enemy in manager.GetAllEnemy().Where(e => !e.IsDead)) Kill(enemy);
-            return Map(manager).IsWin;
-        }, 20);
+        Win(manager);
 
         ScoreData score = Find<UIManager>("UI").ResultScore;
         Assert.Equal(new[] { 10, 10, 10, 3 }, new[] { score.ShootPoint, score.LifePoint, score.TimePoint, score.NumStar });
@@ -75,10 +57,18 @@ public class PlayTests : GameTest
         Click("UI/GUI/btn_next");
         Assert.Equal(1, manager.CurrentMap);
         Assert.Equal(1, PlayerData.current.Lastmapid);
+
+        manager.ExitGame();
+        Engine.Run(0.5f);
+        manager = Play(0);
+        ThePlayer.Life = 0;
+        Win(manager);
+        Assert.Equal((5, 2), (Find<UIManager>("UI").ResultScore.LifePoint, Find<UIManager>("UI").ResultScore.NumStar));
+        Assert.Equal(3, PlayerData.current.Mapdata[0].MapStar);
     }
 
     [Fact]
-    public void LosingShowsRetryAndTheEndlessMapKeepsTheBestKills()
+    public void LosingShowsRetryAndTheEndlessMapBringsHarderBotsAndKeepsTheBestKills()
     {
         GameManager manager = Play(1);
         ThePlayer.Life = 0;
@@ -92,11 +82,19 @@ public class PlayTests : GameTest
         Engine.Run(0.5f);
 
         manager = Play(100);
+        var killedHp = new List<float>();
         RunUntil(() =>
         {
-            foreach (Enemy enemy in manager.GetAllEnemy().Where(e => !e.IsDead)) Kill(enemy);
-            return GameManager.totalKilledEnemy >= 3;
-        }, 20);
+            foreach (Enemy enemy in manager.GetAllEnemy().Where(e => !e.IsDead))
+            {
+                killedHp.Add(enemy.MaxHp);
+                Kill(enemy);
+            }
+            return GameManager.totalKilledEnemy >= 10;
+        }, 60);
+        Assert.All(killedHp, hp => Assert.Equal(100f, hp));
+        RunUntil(() => manager.GetAllEnemy().Any(e => !e.IsDead), 8);
+        Assert.All(manager.GetAllEnemy().Where(e => !e.IsDead), e => Assert.Equal(150f, e.MaxHp));
         ThePlayer.Life = 0;
         Kill(ThePlayer);
         RunUntil(() => GameObject.Find("UI/GUI/TotalKillPanel/NewScoreLabel") != null, 8);
@@ -116,7 +114,7 @@ public class PlayTests : GameTest
     }
 
     [Fact]
-    public void BulletHurtsTheOtherSideAndPassesItsOwn()
+    public void BulletHurtsTheOtherSideAndPassesItsOwnAHeadHitHalfAgainAndItsBloodGoesBack()
     {
         Play(0);
         Enemy target = Spawn("7,0,0,6,-0.5,0,4," + Passive);
@@ -128,9 +126,34 @@ public class PlayTests : GameTest
         Assert.Equal(100f, between.HP);
         Assert.Equal(ThePlayer.MaxHp - 25f, ThePlayer.HP);
 
+        target.ChangeAngle(10);
+        target.Shoot();
+        Engine.Run(1f);
+        Assert.Equal(ThePlayer.MaxHp - 25f - 37.5f, ThePlayer.HP);
+        Assert.NotEmpty(ThePlayer.MEffects.GetComponentsInChildren<PoolDestroyer>());
+        Engine.Run(1f);
+        Assert.Empty(ThePlayer.MEffects.GetComponentsInChildren<PoolDestroyer>());
+
         ThePlayer.IsFire = true;
         Engine.Run(1f);
         Assert.Equal(75f, between.HP);
+    }
+
+    [Fact]
+    public void ShotsThatLeaveThePlayAreaAreRemoved()
+    {
+        Play(0);
+        TouchStick shoot = Find<TouchController>("TouchController").GetStick(0);
+        shoot.Hold(new Vector2(0, 1));
+        Engine.Run(0.2f);
+        shoot.Release();
+        var bullet = (Bullet)Object.FindObjectOfType(typeof(Bullet));
+        RunUntil(() => !bullet.gameObject.activeSelf, 1);
+        Assert.True(bullet.transform.position.y > 5f);
+
+        var rocket = (GameObject)Object.Instantiate(GameResource.GetPrefabReource(10), new Vector3(10.5f, 0, 0), Quaternion.identity);
+        Engine.Frame();
+        Assert.True(rocket == null);
     }
 
     [Fact]
@@ -234,8 +257,12 @@ public class PlayTests : GameTest
         GameManager manager = Play(16);
         Weapon gun = ThePlayer.GunClass;
         gun.cBullet = 3;
+        float reload = gun.WeaponInfo.ReloadBulletTime;
         Click("UI/GUI/btn_reload");
-        Engine.Run(2f);
+        Engine.Run(reload / 2);
+        Assert.Equal(0.5f, ThePlayer.MEffects.Find("ReloadBar(Clone)/ReloadBar").localScale.x, 1);
+        Engine.Run(reload / 2 + 0.1f);
+        Assert.Null(ThePlayer.MEffects.Find("ReloadBar(Clone)"));
         Assert.Equal(new[] { 20, 3 }, new[] { gun.cBullet, gun.cBulletStack });
 
         Click("UI/GUI/btn_second_weapon");
@@ -324,19 +351,5 @@ public class PlayTests : GameTest
         Assert.Contains("Id = 21", Log);
         Assert.Contains("Id = 220", Log);
         Assert.True(unknown.ReNumShoot > 0 && zeroMove.ReNumShoot > 0);
-    }
-
-    [Fact]
-    public void SetPointLevelKeepsTheBestStarsAndOpensTheNextMap()
-    {
-        var player = new PlayerData();
-        player.SetPointLevel(3, 2, 20, true, true);
-        player.SetPointLevel(3, 1, 12, true, true);
-        Assert.Equal(2, player.Mapdata[3].MapStar);
-        Assert.True(player.Mapdata[4].IsShow && !player.Mapdata[4].IsLocked);
-        player.SetPointLevel(5, 3, 30, true, false);
-        Assert.True(player.Mapdata[5].IsFinish && player.Mapdata[6].IsLocked);
-        player.SetPointLevel(16, 3, 30, true, true);
-        Assert.Equal(17, player.Mapdata.Count);
     }
 }

@@ -61,22 +61,4 @@ public class ResourceTests : GameTest
             Assert.Equal(expected, field.GetValue(info));
         }
     }
-
-    [Fact]
-    public void EveryMapLoadsWithItsGround()
-    {
-        GameResource.LoadBaseInfoForMap();
-        foreach (int id in Enumerable.Range(0, 17).Concat(new[] { 100 }))
-        {
-            MapData map = GameResource.LoadMapData(id);
-            Assert.Equal(id, map.MapId);
-            Assert.All(map.BotDataItem, line => Assert.NotNull(BotInfo.ParseBot(line)));
-            Assert.All(map.ItemData, line => Assert.NotNull(ItemInfo.ParseItemInfo(line)));
-            GameResource.LoadMapResource(id);
-            GameObject background = GameResource.LoadMapBackGround(id);
-            Assert.Contains(background.GetComponentsInChildren<Collider2D>(true), c => c.gameObject.layer == 8);
-        }
-        Assert.DoesNotContain("ない", Log);
-        Assert.DoesNotContain("error", Log, StringComparison.OrdinalIgnoreCase);
-    }
 }

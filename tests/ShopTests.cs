@@ -25,7 +25,7 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void ShopOpensAfterTheFirstStageWithTheButtonsOfThePlayersItems()
+    public void ShopOpensOnceTheFirstStageIsWonWithTheButtonsOfThePlayersItems()
     {
         StartGame();
         Click("MenuRoot/MainPanel/btnShop");
@@ -33,10 +33,12 @@ public class ShopTests : GameTest
         Assert.Null(GameObject.Find(Shop + "ItemBG"));
         Assert.Equal("第1ステージをクリアしたらアイテムを購入できるようになります", Find<UILabel>(Shop + "MessageLabel").text);
 
+        Win(Play(1));
+        GameManager.Instance.ExitGame();
+        Engine.Run(0.5f);
         PlayerData.current.NumGold = 1234;
         PlayerData.current.Shopdata[1].IsBuy = true;
         PlayerData.current.Shopdata[2].IsBuy = PlayerData.current.Shopdata[2].IsUsed = true;
-        PlayerPrefs.SetInt(Base.CONST_USER_VALID, 1);
         Click("MenuRoot/MainPanel/btnShop");
         Assert.Null(GameObject.Find(Shop + "step2"));
         Assert.Equal(new[] { "Buy", "UseButton", "NoUseButton", "Buy" }, new[] { Button("Weapon_0"), Button("Weapon_1"), Button("Weapon_2"), Button("Weapon_3") });

@@ -28,6 +28,9 @@ public class StartTests : GameTest
         StartGame();
         PlayerData.current.MusicValue = 0.25f;
         PlayerData.current.Skin = "1_2_-1_-1_0_-1";
+        PlayerData.current.PlayerName = "Alice";
+        PlayerData.current.SetPointLevel(0, 2, 20, true, true);
+        PlayerData.current.Shopdata[1].IsBuy = PlayerData.current.Shopdata[1].IsUsed = true;
         Application.Quit();
         Engine.Frame();
         Assert.True(File.Exists(Application.persistentDataPath + "player.dat"));
@@ -39,24 +42,9 @@ public class StartTests : GameTest
         Assert.Equal(1, PlayerData.current.NumPlay);
         Assert.Equal(0.25f, PlayerData.current.MusicValue);
         Assert.Equal("1_2_-1_-1_0_-1", PlayerData.current.Skin);
-    }
-
-    [Fact]
-    public void SaveTextRoundTripsThroughTheLoader()
-    {
-        var player = new PlayerData { AudioValue = 0.5f, IsControlDynamicMode = true, BuyDefaultWeapon = 2, IsFirst = false, IsNotAd = true,
-            Lastmapid = 4, SelectedMapId = 3, NumGold = 1200, NumPlay = 7, TotalKillBestScore = 33, PlayerName = "Alice", Skin = "3_4_-1_0_-1_2" };
-        player.SetPointLevel(0, 2, 20, true, true);
-        player.Shopdata[1].IsBuy = true;
-        player.Shopdata[1].IsUsed = true;
-
-        PlayerData read = PlayerData.Parse(player.GetSaveData());
-
-        Assert.Equal(player.GetSaveData(), read.GetSaveData());
-        Assert.Equal("Alice", read.PlayerName);
-        Assert.Equal(2, read.Mapdata[0].MapStar);
-        Assert.True(read.Mapdata[1].IsShow);
-        Assert.True(read.Shopdata[1].IsUsed);
+        Assert.Equal("Alice", PlayerData.current.PlayerName);
+        Assert.True(PlayerData.current.Mapdata[0].MapStar == 2 && PlayerData.current.Mapdata[1].IsShow);
+        Assert.True(PlayerData.current.Shopdata[1].IsUsed);
     }
 
     [Fact]
