@@ -38,14 +38,18 @@ public class ObjectPool : MonoBehaviour
     }
 
     /// <summary>
-    /// Deactivates the object; a copy made here is kept for the next GetObject of its prefab.
+    /// Deactivates the object; a copy made here is kept for the next GetObject of its prefab, and
+    /// any other object is destroyed, as it can never come back from GetObject.
     /// </summary>
     public void PoolObject(GameObject go)
     {
         go.SetActive(false);
         GameObject prefab;
         if (!mPrefabOf.TryGetValue(go, out prefab))
+        {
+            Destroy(go);
             return;
+        }
         if (!mPooled.ContainsKey(prefab))
             mPooled[prefab] = new List<GameObject>();
         if (!mPooled[prefab].Contains(go))

@@ -133,6 +133,12 @@ public class PlayTests : GameTest
         Assert.NotEmpty(ThePlayer.MEffects.GetComponentsInChildren<PoolDestroyer>());
         Engine.Run(1f);
         Assert.Empty(ThePlayer.MEffects.GetComponentsInChildren<PoolDestroyer>());
+        for (int hit = 0; hit < 11; hit++)
+        {
+            ThePlayer.TakeDamage(1, 0, 0, 0, ThePlayer.transform.position, false);
+            Assert.NotEmpty(ThePlayer.MEffects.GetComponentsInChildren<PoolDestroyer>());
+            Engine.Run(1f);
+        }
 
         ThePlayer.IsFire = true;
         Engine.Run(1f);
