@@ -412,7 +412,7 @@ public class BaseHuman : MonoBehaviour {
         IsLockAngle = true;
         IsLockShoot = true;
         var tempangle = facingRight ? 40 : 40;
-        iTween.RotateTo(MWeapon, iTween.Hash("time", 0.25f, "rotation", new Vector3(0, 0, MWeapon.transform.rotation.z + tempangle)));
+        iTween.RotateTo(MWeapon, iTween.Hash("time", 0.25f, "rotation", new Vector3(0, 0, MWeapon.transform.rotation.eulerAngles.z + tempangle)));
         StartCoroutine(SwapBackRoutine());
     }
 
@@ -464,7 +464,7 @@ public class BaseHuman : MonoBehaviour {
         else {
             // Only a player throws a fully empty gun. Its data adds a fifth entry, the angle, and
             // it is removed on reaching the ground.
-            if (GunClass.cBullet == 0 && GunClass.cBulletStack == 0)
+            if (GunClass.cBullet == 0 && GunClass.cBulletStack == 0 && CurrentWeaponId != BaseHuman.HandWeaponId)
                 if (TypeName == TypePlayer) {
                     float tempfo = facingRight ? 0.5f : -0.5f;
                     if (currentAngle > 90)
@@ -538,7 +538,7 @@ public class BaseHuman : MonoBehaviour {
         desPosition.x += Mathf.Sign(Mathf.Cos(Mathf.Deg2Rad * angle)) * UnityEngine.Random.Range(0.1f, 0.32f);
         Vector3 tempp = desPosition;
         var blood_type = ishead ? GameResource.MGameBloodType.ShootHead : GameResource.MGameBloodType.Shoot;
-        SpawnBloodEffect(tempp, (int)blood_type, ishead ? 1 : 0);
+        SpawnBloodEffect(tempp, (int)blood_type, ishead ? (int)GameResource.MGameBloodEffectType.Head : (int)GameResource.MGameBloodEffectType.Normal);
     }
 
     public void TakeBeatDamage(float damage, float xforce, float yforce, Vector3 desPosition, bool ishead = false) {

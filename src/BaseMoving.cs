@@ -38,8 +38,15 @@ public class BaseMoving : MonoBehaviour {
 	}
 	
 	void FixedUpdate () {
-		//起跳速度的缓加速
-		currentspeedX = MoveTowards (currentspeedX, 0, Accletor/5); 
+		if (Mathf.Approximately (horsepower, 0f)) {
+			//起跳速度的缓加速
+			currentspeedX = MoveTowards (currentspeedX, 0, Accletor/5);
+		} else {
+			// horsepower counts down by targetspeedX a second; until then X speeds toward MaxSpeed
+			// in its direction.
+			currentspeedX = MoveTowards (currentspeedX, Mathf.Sign (horsepower) * MaxSpeed, Accletor);
+			horsepower = MoveTowards (horsepower, 0, targetspeedX);
+		}
 		//下落速度的缓加速
 		currentspeedY = MoveTowards (currentspeedY, -gravity, Accletor);
 

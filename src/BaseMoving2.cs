@@ -134,8 +134,8 @@ public class BaseMoving2 : MonoBehaviour {
         }
         else
         {
-            // Vertical speed gains gravity every frame while not flying. Only the raycast below
-            // limits the step taken.
+            // Vertical speed gains gravity every frame while not flying, until a raycast below
+            // hits and clears it.
             amountToMove.y -= gravity * Time.deltaTime;
         }
 
@@ -176,8 +176,9 @@ public class BaseMoving2 : MonoBehaviour {
                     moveY = 0;
                 }
                 // Set for hits in either direction, including overhead. The first ray that hits
-                // decides the step.
+                // decides the step and stops the vertical speed.
                 IsGround = true;
+                amountToMove.y = 0;
                 break;
             }
         }

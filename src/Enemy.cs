@@ -146,7 +146,7 @@ public class Enemy : BaseHuman
 	{
 		yield return new WaitForSeconds(0.5f);
 
-		if (Time.time < timeToSpawnShoot)
+		while (Time.time < timeToSpawnShoot)
 		{
 			yield return null;
 		}
@@ -202,9 +202,8 @@ public class Enemy : BaseHuman
 
 				BaseHuman bHuman = item.GetComponent<BaseHuman>();
 
-				// tmp keeps its sign. For example, Damage 10 at tmp 0.5 gives 15; a gun halves
-				// this to 7.5.
-				float damager = GunClass.WeaponInfo.Damage * Mathf.Abs(2 - tmp);
+				// For example, Damage 10 at 0.5 on either side gives 15; a gun halves this to 7.5.
+				float damager = GunClass.WeaponInfo.Damage * Mathf.Abs(2 - Mathf.Abs(tmp));
 
 				if (GunClass.WeaponInfo.IsGun)
 				{
@@ -240,8 +239,8 @@ public class Enemy : BaseHuman
 
 				float xForce = Mathf.Sign(tmp) * beatForce * (9 - Mathf.Abs(tmp));
 
-				// For example, a player 1 unit from the blast takes 300 × 2 = 600.
-				float damage = 300 * (1 + Mathf.Abs(pos.x - pl.transform.position.x));
+				// For example, a player 1 unit from the blast takes 300 × 1 = 300.
+				float damage = 300 * (2 - Mathf.Abs(pos.x - pl.transform.position.x));
 
 				pl.TakeBeatDamage(damage, xForce, 5f, pos);
 			}
@@ -260,7 +259,7 @@ public class Enemy : BaseHuman
 
 				float xForce = Mathf.Sign(tmp) * beatForce * (2 - Mathf.Abs(tmp));
 
-				float damage = 100 * (1 + Mathf.Abs(pos.x - bHuman.transform.position.x));
+				float damage = 100 * (2 - Mathf.Abs(pos.x - bHuman.transform.position.x));
 
 				bHuman.TakeBeatDamage(damage, xForce, 5f, pos);
 			}
@@ -302,10 +301,10 @@ public class Enemy : BaseHuman
 		if (GunClass.cBullet <= 0)
 			return;
 
-		GunClass.cBullet--;
-
 		if (Time.time < timeToSpawnShoot)
 			return;
+
+		GunClass.cBullet--;
 
 		timeToSpawnShoot = Time.time + shootSpawnTime;
 
@@ -435,8 +434,8 @@ public class Enemy : BaseHuman
 
 		float tmpAngle = currentAngle;
 
-		// Each call moves currentAngle one speedAngle step toward zero.
-		if (currentAngle > 0)
+		// Each call moves currentAngle one speedAngle step toward angle.
+		if (currentAngle > angle)
 		{
 			tmpAngle -= 1 * speedAngle;
 		}

@@ -266,7 +266,11 @@ public class GameManager : MonoBehaviour
             foreach (Enemy object2d in mObjListEnemy)
             {
                 if (object2d != null)
+                {
                     ObjectPool.current.PoolObject(object2d.gameObject);
+                    object2d.TakeDamageShootEvent -= enemy_TakeDamageShoot;
+                    object2d.DeathEvent -= enemy_Death;
+                }
             }
 
             // clear data.
@@ -499,6 +503,10 @@ public class GameManager : MonoBehaviour
                 enemy.IsPauseFixedUpdate = true;
             }
 
+            // On return the resume screen waits for the player.
+            if (!mBIsEndGame)
+                mScriptUiManager.ShowResumeGameScreen();
+
             Time.timeScale = 0;  // pause game when application on background.
         }
         else
@@ -604,7 +612,7 @@ public class GameManager : MonoBehaviour
         {
             shootAccuracy = Mathf.RoundToInt((mGlobalIndexNumBullet*100)/MPlayer.ReNumShoot);
             if (shootAccuracy > 100)
-                shootAccuracy = 10;
+                shootAccuracy = 100;
         }
         float time = Time.time - mObjMap.StartTime;
         int life = MPlayer.Life;
@@ -647,7 +655,7 @@ public class GameManager : MonoBehaviour
         mScriptUiManager.ResultScore.TimePoint = timePoint;
         mScriptUiManager.ResultScore.ShootAccuracy = mGlobalIndexNumBullet + " / " + MPlayer.ReNumShoot;
         mScriptUiManager.ResultScore.PlayerLife = life;
-        mScriptUiManager.ResultScore.Time = Mathf.RoundToInt(time / 60) + ":" + (Mathf.RoundToInt(time % 60));
+        mScriptUiManager.ResultScore.Time = Mathf.FloorToInt(time / 60) + ":" + (Mathf.FloorToInt(time % 60));
         mScriptUiManager.ResultScore.NumStar = iStar;
     }
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Assets.Scripts;
 using Assets.Scripts.Game.Map;
 using EnemyBehaviors;
@@ -74,6 +75,7 @@ public class GameResource : MonoBehaviour
         int j = 0;
         foreach (string line in lines)
         {
+            j++;
             try
             {
                 if (line.StartsWith("#")|| line.StartsWith("ID") || string.IsNullOrEmpty(line))
@@ -92,7 +94,7 @@ public class GameResource : MonoBehaviour
             catch (Exception e)
             {
                 GameDebug.LogError(string.Format("line:{0},error;{1}", j, e.Message));
-                return;
+                continue;
             }
         }
 
@@ -267,33 +269,33 @@ public class GameResource : MonoBehaviour
                 WeapondataInfo.Id = int.Parse(values[i++]);
                 index = WeapondataInfo.Id;
                 WeapondataInfo.Name = values[i++];
-                WeapondataInfo.Sx = float.Parse(values[i++]);
-                WeapondataInfo.Sy = float.Parse(values[i++]);
-                WeapondataInfo.TimeShootLimit = float.Parse(values[i++]);
-                WeapondataInfo.Cx = float.Parse(values[i++]);
-                WeapondataInfo.Cy = float.Parse(values[i++]);
+                WeapondataInfo.Sx = float.Parse(values[i++], CultureInfo.InvariantCulture);
+                WeapondataInfo.Sy = float.Parse(values[i++], CultureInfo.InvariantCulture);
+                WeapondataInfo.TimeShootLimit = float.Parse(values[i++], CultureInfo.InvariantCulture);
+                WeapondataInfo.Cx = float.Parse(values[i++], CultureInfo.InvariantCulture);
+                WeapondataInfo.Cy = float.Parse(values[i++], CultureInfo.InvariantCulture);
                 WeapondataInfo.BulletQuantity = int.Parse(values[i++]);
                 WeapondataInfo.BulletType = int.Parse(values[i++]);
                 WeapondataInfo.BulletPrefTab = int.Parse(values[i++]);
                 WeapondataInfo.ShootEffectType = int.Parse(values[i++]);
                 WeapondataInfo.ShootSpecialEffectType = int.Parse(values[i++]);
-                WeapondataInfo.Damage = float.Parse(values[i++]);
-                WeapondataInfo.Force = float.Parse(values[i++]);
+                WeapondataInfo.Damage = float.Parse(values[i++], CultureInfo.InvariantCulture);
+                WeapondataInfo.Force = float.Parse(values[i++], CultureInfo.InvariantCulture);
                 WeapondataInfo.IsGun = int.Parse(values[i++]) == 1;
                 WeapondataInfo.OneShotNumBullet = int.Parse(values[i++]);
-                WeapondataInfo.AngleChange = float.Parse(values[i++]);
-                WeapondataInfo.DelayEffect = float.Parse(values[i++]);
-                WeapondataInfo.BeatDistance = float.Parse(values[i++]);
-                WeapondataInfo.WeaponRadius = float.Parse(values[i++]);
-                WeapondataInfo.ReloadBulletTime = float.Parse(values[i++]);
-                WeapondataInfo.BulletRadius = float.Parse(values[i++]);
+                WeapondataInfo.AngleChange = float.Parse(values[i++], CultureInfo.InvariantCulture);
+                WeapondataInfo.DelayEffect = float.Parse(values[i++], CultureInfo.InvariantCulture);
+                WeapondataInfo.BeatDistance = float.Parse(values[i++], CultureInfo.InvariantCulture);
+                WeapondataInfo.WeaponRadius = float.Parse(values[i++], CultureInfo.InvariantCulture);
+                WeapondataInfo.ReloadBulletTime = float.Parse(values[i++], CultureInfo.InvariantCulture);
+                WeapondataInfo.BulletRadius = float.Parse(values[i++], CultureInfo.InvariantCulture);
                 WeapondataInfo.SoundId = values[i++];
                 WeapondataList.Add(WeapondataInfo);
             }
             catch (Exception e)
             {
                 GameDebug.LogError(string.Format("line:{0},error;{1}", index, e.Message));
-                return;
+                continue;
             }
         }
         weapondataInfos = WeapondataList.ToArray();

@@ -47,7 +47,7 @@ public class Item : MonoBehaviour
             //武器アイテム
             case 1:
                 sprite.sprite = GameResource.GetWeaponNohand(Itemdata[0].TryParse());
-                transform.localScale = new Vector3(Convert.ToSingle(Itemdata[3]), 1, 1);
+                transform.localScale = new Vector3(Itemdata[3].TryParseF(), 1, 1);
                 if (Itemdata.Length > 4)
                 {
                     var localangle = Itemdata[4].TryParseF();

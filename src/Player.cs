@@ -35,7 +35,7 @@ public class Player : BaseHuman
         TypeName = "Player";
         IsAllowChangeUi = true;
 
-        ResetPowerTime();
+        StartCoroutine(ResetPowerTime());
     }
 
     public void InitForMap(MapData data)
@@ -91,7 +91,7 @@ public class Player : BaseHuman
         SetWorldPosition(data.PlayerPos);
         UiUpdate.UpdateAll();
 
-        ResetPowerTime();
+        StartCoroutine(ResetPowerTime());
 
     }
 
@@ -168,9 +168,9 @@ public class Player : BaseHuman
     {
         yield return new WaitForSeconds(3);
 
-        IsDead = false;
-
         yield return null;
+
+        IsDead = false;
 
         if (Life == 0)
         {
@@ -434,7 +434,7 @@ public class Player : BaseHuman
                 Flip();
             }
         }
-        else
+        else if (moveVec.x < 0)
         {
             targetspeedX = -MaxSpeed;
             mAnimator.SetTrigger("run");

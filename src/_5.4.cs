@@ -5,7 +5,7 @@ public class PoolDestroyer : MonoBehaviour
     public bool destroyOnAwake;
     public float awakeDestroyDelay;
 
-    void Start()
+    void OnEnable()
     {
         if (destroyOnAwake)
         {

@@ -59,6 +59,11 @@ public class ComponentTests : GameTest
         Assert.InRange(rest.y, -6f, -5.7f);
         Engine.Run(1f);
         Assert.Equal(rest, body.transform.position);
+
+        var driven = new GameObject("driven").AddComponent<BaseMoving>();
+        driven.MoveToPoint(3);
+        Engine.Run(1f);
+        Assert.True(driven.transform.position.x > 1f);
     }
 
     [Fact]
@@ -74,6 +79,24 @@ public class ComponentTests : GameTest
         Engine.Run(2f);
         Assert.True(body.IsGround);
         Assert.Equal(1.05f, go.transform.position.y, 2);
+
+        body.MoveToPoint(4);
+        Engine.Run(0.6f);
+        Assert.True(go.transform.position.x > 2.5f && go.transform.position.y > 0f);
+    }
+
+    [Fact]
+    public void PooledEffectGoesBackToThePoolAfterEachUse()
+    {
+        new GameObject("pool").AddComponent<ObjectPool>();
+        var prefab = Resources.Load<GameObject>("GameResource/Prefab/Blood");
+        for (int use = 0; use < 2; use++)
+        {
+            GameObject blood = ObjectPool.current.GetObject(prefab);
+            blood.SetActive(true);
+            Engine.Run(2f);
+            Assert.False(blood.activeSelf);
+        }
     }
 
     [Fact]

@@ -71,13 +71,16 @@ public class PlayTests : GameTest
     public void LosingShowsRetryAndTheEndlessMapBringsHarderBotsAndKeepsTheBestKills()
     {
         GameManager manager = Play(1);
+        Spawn("7,0,0,6,-0.5,0,4," + Passive);
         ThePlayer.Life = 0;
         Kill(ThePlayer);
         RunUntil(() => GameObject.Find("UI/GUI/btn_resume_game") != null, 8);
         Assert.Equal(0, Find<UIManager>("UI").ResultScore.NumStar);
         Click("UI/GUI/btn_resume_game");
+        Kill(Spawn("7,0,0,6,-0.5,0,4," + Passive));
         Engine.Run(1.5f);
         Assert.False(ThePlayer.IsEndLife);
+        Assert.Equal(1, GameManager.totalKilledEnemy);
         manager.ExitGame();
         Engine.Run(0.5f);
 
@@ -111,6 +114,8 @@ public class PlayTests : GameTest
         Assert.Equal(7f, bot.transform.position.x, 2);
         RunUntil(() => bot.currentAngle == 30f, 8);
         Assert.InRange(bot.transform.position.x, 4.4f, 5.6f);
+        bot.ChangeAngleStep(60);
+        Assert.Equal(35f, bot.currentAngle);
     }
 
     [Fact]
@@ -121,7 +126,10 @@ public class PlayTests : GameTest
         Enemy between = Spawn("8,0,0,3,-0.5,0,4," + Passive);
         Engine.Run(0.2f);
         target.ChangeAngle(0);
+        int rounds = target.GunClass.cBullet;
         target.Shoot();
+        target.Shoot();
+        Assert.Equal(rounds - 1, target.GunClass.cBullet);
         Engine.Run(1f);
         Assert.Equal(100f, between.HP);
         Assert.Equal(ThePlayer.MaxHp - 25f, ThePlayer.HP);
@@ -143,6 +151,38 @@ public class PlayTests : GameTest
         ThePlayer.IsFire = true;
         Engine.Run(1f);
         Assert.Equal(75f, between.HP);
+    }
+
+    [Fact]
+    public void RocketHurtsMostAtTheCentreOfItsBlast()
+    {
+        Play(0);
+        Enemy centre = Spawn("7,0,0,3,-0.5,0,4,0_-1_-1_-1_-1_-1,1000,6,2,2,12,,0,10,10");
+        Enemy edge = Spawn("8,0,0,7,-0.5,0,4,0_-1_-1_-1_-1_-1,1000,6,2,2,12,,0,10,10");
+        Engine.Run(0.2f);
+        Object.Instantiate(GameResource.GetPrefabReource(10), centre.transform.position + new Vector3(0, -1, 0), Quaternion.identity);
+        Object.Instantiate(GameResource.GetPrefabReource(10), edge.transform.position + new Vector3(0.35f, -1, 0), Quaternion.identity);
+        Engine.Run(0.1f);
+        Assert.True(centre.HP < edge.HP);
+    }
+
+    [Fact]
+    public void StrikeHurtsAsMuchOnTheLeftAsOnTheRight()
+    {
+        Play(0);
+        var hurt = new List<float>();
+        foreach (string line in new[] { "7,0,0,2,-0.5,1,12,", "8,0,0,8,-0.5,0,12," })
+        {
+            Enemy bot = Spawn(line + Passive);
+            Engine.Run(0.2f);
+            ThePlayer.SetWorldPosition(bot.transform.position + new Vector3(bot.facingRight ? 0.5f : -0.5f, 0, 0));
+            float hp = ThePlayer.HP;
+            bot.BeatPlayer(2, 90);
+            Engine.Run(0.6f);
+            hurt.Add(hp - ThePlayer.HP);
+        }
+        Assert.True(hurt[0] > 0);
+        Assert.Equal(hurt[0], hurt[1], 2);
     }
 
     [Fact]
@@ -213,6 +253,7 @@ public class PlayTests : GameTest
         Engine.Run(1f);
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(x, bot.transform.position.x);
+        Assert.True(GameObject.Find("UI/GUI/btn_resume_game") != null);
 
         Input.Press(KeyCode.Escape);
         Engine.Frame();
@@ -233,6 +274,10 @@ public class PlayTests : GameTest
         Kill(Spawn("7,0,0,6,-0.5,0,4," + Passive));
         Engine.Run(0.1f);
         Assert.Equal("1", Find<UILabel>("UI/GUI/TotalKillPanel/TotalKillLabel").text);
+
+        Kill(ThePlayer);
+        Engine.Run(7f);
+        Assert.Equal(1, ThePlayer.Life);
     }
 
     [Fact]
@@ -261,6 +306,8 @@ public class PlayTests : GameTest
     public void PlayerReloadsSwitchesDropsAndPicksUpWeaponsAndSlowsTime()
     {
         GameManager manager = Play(16);
+        Click("UI/GUI/btn_slow_time");
+        Assert.False(manager.IsUseSlowTime);
         Weapon gun = ThePlayer.GunClass;
         gun.cBullet = 3;
         float reload = gun.WeaponInfo.ReloadBulletTime;

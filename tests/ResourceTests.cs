@@ -49,7 +49,16 @@ public class ResourceTests : GameTest
         string[] lines = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Resources", "GameResource", "CSV", "weapondata.csv"));
         string[] header = lines[0].Split(',');
         string[] values = lines.Single(l => l.StartsWith("10,DoubleBarrel,")).Split(',');
-        GameResource.LoadGunCsvdata();
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            GameResource.LoadGunCsvdata();
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
         WeapondataInfo info = GameResource.GetWeaponInfo(10);
 
         Assert.Equal(23, values.Length);

@@ -66,8 +66,8 @@ namespace Assets.Scripts.Game.Physic
                     {
                         //_爆炸冲量
                         float forceDirection = player.transform.position.x - center.x;
-                        float forceOfDestroy = Mathf.Sign(forceDirection) * 10 * (1 + Mathf.Abs(forceDirection));
-                        float takeDamage = 100 * (1 + Mathf.Abs(center.x - player.transform.position.x));
+                        float forceOfDestroy = Mathf.Sign(forceDirection) * 10 * (2 - Mathf.Abs(forceDirection));
+                        float takeDamage = 100 * (2 - Mathf.Abs(center.x - player.transform.position.x));
                         player.TakeBeatDamage(takeDamage, forceOfDestroy, 5, center, true);
                     }
                         
@@ -82,8 +82,8 @@ namespace Assets.Scripts.Game.Physic
                 {
                     //_爆炸冲量
                     float forceDirection = human.transform.position.x - center.x;
-                    float forceOfDestroy = Mathf.Sign(forceDirection) * 10 * (1 + Mathf.Abs(forceDirection));
-                    float takeDamage = 100 * (1 + Mathf.Abs(center.x - human.transform.position.x));
+                    float forceOfDestroy = Mathf.Sign(forceDirection) * 10 * (2 - Mathf.Abs(forceDirection));
+                    float takeDamage = 100 * (2 - Mathf.Abs(center.x - human.transform.position.x));
                     human.TakeBeatDamage(takeDamage, forceOfDestroy, 5, center, true);
                 }
             }
