@@ -45,7 +45,7 @@ public abstract class BaseTouchButton : MonoBehaviour
 		// Only the first touch is tested, and only while it is moving.
 		if (mPlatform == RuntimePlatform.IPhonePlayer || mPlatform == RuntimePlatform.Android || mPlatform == RuntimePlatform.WP8Player)
 		{
-			if (Input.touches.Length > 1)
+			if (Input.touches.Length > 0)
 			{
 				if (Input.GetTouch(0).phase == TouchPhase.Moved)
 				{

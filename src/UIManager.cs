@@ -162,7 +162,7 @@ public class UIManager : MonoBehaviour
 
         for (int i = index; i < lastHeart; i++)
         {
-            Transform Heart1 = heartbar.transform.FindChild("heart" + index);
+            Transform Heart1 = heartbar.transform.FindChild("heart" + (i + 1));
             if (Heart1 != null)
             {
                 Heart1.transform.GetComponent<Animator>().SetTrigger("OutAni");
@@ -387,7 +387,7 @@ public class UIManager : MonoBehaviour
         resultGui.transform.FindChild("AccuracyLabel").GetComponent<UILabel>().text = ResultScore.ShootAccuracy;
         resultGui.transform.FindChild("ShootPointLabel").GetComponent<UILabel>().text = ResultScore.ShootPoint.ToString();
         resultGui.transform.FindChild("TimeBonusLabel").GetComponent<UILabel>().text = ResultScore.TimePoint.ToString();
-        resultGui.transform.FindChild("TotalBonusLabel").GetComponent<UILabel>().text = ResultScore.TimePoint.ToString();
+        resultGui.transform.FindChild("TotalBonusLabel").GetComponent<UILabel>().text = (ResultScore.TimePoint + ResultScore.LifePoint).ToString();
         resultGui.transform.FindChild("SummaryLabel").GetComponent<UILabel>().text = (ResultScore.TimePoint + ResultScore.ShootPoint + ResultScore.LifePoint).ToString();
         resultGui.transform.FindChild("SummaryGoldLabel").GetComponent<UILabel>().text = ResultScore.GoldGet.ToString();
         if (ResultScore.NumStar == 3)

@@ -56,7 +56,8 @@ public class WheelController : MonoBehaviour
 		{
 			if (pl == RuntimePlatform.Android || pl == RuntimePlatform.IPhonePlayer || pl == RuntimePlatform.WP8Player)
 			{
-				if (Input.GetTouch(0).phase == TouchPhase.Ended)
+				// A touch that lifted or was cancelled unseen leaves no touch at all.
+				if (Input.touches.Length == 0 || Input.GetTouch(0).phase == TouchPhase.Ended)
 				{
 					IsWheel = false;
 					ResetPosition();

@@ -108,6 +108,9 @@ public class LeaderboardTests : GameTest
         Assert.Equal("BobSmithJr", PlayerData.current.PlayerName);
         Assert.Null(GameObject.Find(Panel + "edit"));
         Assert.Equal(("BobSmithJr", "12", "2"), (Find<UILabel>(Panel + "lb2Name").text, Find<UILabel>(Panel + "lb2Point").text, Find<UILabel>(Panel + "lb2Rank").text));
+        Find<LeaderBoardReq>("MenuRoot/LeaderPanel").AddScore("Ann Lee&x=1", 7);
+        Engine.Run(0.2f);
+        Assert.Equal("Ann Lee&x=1", Find<UILabel>(Panel + "lb3Name").text);
     }
 
     [Fact]
@@ -143,6 +146,7 @@ public class LeaderboardTests : GameTest
         Engine.Run(0.2f);
         Assert.Null(GameObject.Find(Panel + "col"));
         Assert.Equal(string.Empty, Find<UILabel>(Panel + "lb1Name").text);
+        Assert.Equal("WiFi or Network makes connection error.", Find<UILabel>(Panel + "_leaderBoardError").text);
 
         Capture("{\"success\":false,\"message\":\"Unable to connect to the remote server\",\"data\":[]}");
         Click(Panel + "topDay");

@@ -52,6 +52,7 @@ public class PlayTests : GameTest
         Assert.True(PlayerData.current.Mapdata[1].IsShow && !PlayerData.current.Mapdata[1].IsLocked);
         Engine.Run(7.5f);
         Assert.Equal("30", Find<UILabel>("UI/GUI/ResultGUI/SummaryLabel").text);
+        Assert.Equal("20", Find<UILabel>("UI/GUI/ResultGUI/TotalBonusLabel").text);
         Assert.True(Find<Transform>("UI/GUI/ResultGUI/Star3") != null);
 
         Click("UI/GUI/btn_next");
@@ -274,6 +275,9 @@ public class PlayTests : GameTest
         Kill(Spawn("7,0,0,6,-0.5,0,4," + Passive));
         Engine.Run(0.1f);
         Assert.Equal("1", Find<UILabel>("UI/GUI/TotalKillPanel/TotalKillLabel").text);
+        Find<UIManager>("UI").RemoveHeart(1);
+        Assert.DoesNotContain("OutAni", Find<Animator>("UI/GUI/InLifePic/HeartDisplay/heart1").triggers);
+        Assert.Contains("OutAni", Find<Animator>("UI/GUI/InLifePic/HeartDisplay/heart2").triggers);
 
         Kill(ThePlayer);
         Engine.Run(7f);

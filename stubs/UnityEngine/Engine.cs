@@ -355,6 +355,11 @@ namespace UnityEngine
             return co;
         }
 
+        internal static void StopCoroutines(MonoBehaviour owner)
+        {
+            foreach (Coroutine co in coroutines) if (co.owner == owner) co.done = true;
+        }
+
         static void Step(Coroutine co)
         {
             co.lastFrame = FrameCount;

@@ -15,7 +15,7 @@ namespace SimpleJSON
 		public JSONData(bool aData) { AsBool = aData; }
 		internal JSONData(string aData, bool aQuoted) { text = aData; quoted = aQuoted; }
 
-		public override string ToString() { return text; }
+		public override string Value { get { return text; } }
 		public override string ToString(string aPrefix) { return quoted ? Quote(text) : text; }
 
 		public override double AsDouble

@@ -19,6 +19,8 @@ namespace SimpleJSON
 		/// <summary>JSON text of the node.</summary>
 		public virtual string ToString(string aPrefix) { return ""; }
 
+		/// <summary>The text of a single value; empty for other nodes.</summary>
+		public virtual string Value { get { return ""; } }
 		public virtual int AsInt { get { return 0; } set { } }
 		public virtual float AsFloat { get { return 0.0f; } set { } }
 		public virtual double AsDouble { get { return 0.0; } set { } }

@@ -23,6 +23,7 @@ namespace Assets.Scripts.Font
             mSpriteFont.SetText(text);
             mSpriteFont.gameObject.SetActive(true);
             mIndex = 1;
+            StopAllCoroutines();
             StartCoroutine(ShowText());
         }
 

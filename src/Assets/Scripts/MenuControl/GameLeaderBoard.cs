@@ -178,6 +178,8 @@ namespace Assets.Scripts.MenuControl
             //錯誤
             if (!e.IsSucess)
             {
+                // The score stays pending, to be sent again.
+                PlayerPrefs.SetInt("submitLeaderBoard", 1);
                 OnLeaderBoardError(e.Message);
                 return;
             }
@@ -224,7 +226,7 @@ namespace Assets.Scripts.MenuControl
         /// <param name="errorMessage"></param>
         public void OnLeaderBoardError(string errorMessage)
         {
-            if (errorMessage.Contains("Unable to connect to the remote server"))
+            if (errorMessage.Contains("Unable to connect to the remote server") || errorMessage.Contains("Server error or network error"))
             {
                 _leaderBoardError.text = "WiFi or Network makes connection error.";
             }

@@ -222,7 +222,7 @@ namespace Assets.Scripts.MenuControl
             {
                 this._serverUrl, 
                 this.GameTable, 
-                username, 
+                Uri.EscapeDataString(username), 
                 score, 
                 key, 
                 this.Platform
@@ -269,7 +269,7 @@ namespace Assets.Scripts.MenuControl
                 startDate.ToString("yyyy-MM-dd"), 
                 endate.ToString("yyyy-MM-dd"), 
                 key, 
-                username
+                Uri.EscapeDataString(username)
             });
             StartCoroutine(this.GetScoreListAsync(url));
         }
@@ -288,7 +288,7 @@ namespace Assets.Scripts.MenuControl
             {
                 var node = JSONNode.Parse(www.text);
                 bool isSucess = node["success"].AsBool;
-                string message = node["message"].ToString();
+                string message = node["message"].Value;
                 string ss = node["data"].ToString();
                 var result = new ScoreResultEventArgs(isSucess, message, null);
                 OnAddScoreSuccess(result);
@@ -314,7 +314,7 @@ namespace Assets.Scripts.MenuControl
                 {
                     var node = JSONNode.Parse(www.text);
                     bool isSucess = node["success"].AsBool;
-                    string message = node["message"].ToString();
+                    string message = node["message"].Value;
                     string ss = node["data"].ToString();
                     var data = new List<ScoreResultData>();
                     if (node["data"] != null)
@@ -324,11 +324,11 @@ namespace Assets.Scripts.MenuControl
                             foreach (var n in node["data"].Childs)
                             {
                                 var sd = new ScoreResultData();
-                                sd.Username = n["username"].ToString();
-                                sd.Gametable = n["gametable"].ToString();
-                                sd.Score = n["score"].ToString();
-                                sd.Createdate = n["createdate"].ToString();
-                                sd.UpdateDate = n["updatedate"].ToString();
+                                sd.Username = n["username"].Value;
+                                sd.Gametable = n["gametable"].Value;
+                                sd.Score = n["score"].Value;
+                                sd.Createdate = n["createdate"].Value;
+                                sd.UpdateDate = n["updatedate"].Value;
                                 data.Add(sd);
                             }
                         }
