@@ -44,6 +44,10 @@ public class ShopTests : GameTest
         Assert.Equal(new[] { "Buy", "UseButton", "NoUseButton", "Buy" }, new[] { Button("Weapon_0"), Button("Weapon_1"), Button("Weapon_2"), Button("Weapon_3") });
         Assert.Equal("1234", Find<UILabel>(Shop + "MyCoinNum").text);
         Assert.Equal(string.Empty, Find<UILabel>(Shop + "MessageLabel").text);
+
+        PlayerData.current.Shopdata[3].IsBuy = true;
+        GameObject.Find("MenuRoot").SendMessage("gotoTwitter");
+        Assert.Equal("UseButton", Button("Weapon_3"));
     }
 
     [Fact]
