@@ -8,21 +8,21 @@ namespace EnemyBehaviors
 		/// Puts the value into the parent node, under the key when there is one, otherwise at the
 		/// end, then lets go of the parent so this happens only once.
 		/// </summary>
-		private void afv(JSONNode aVal)
+		private void Set(JSONNode aVal)
 		{
-			if ((object)aft == null)
+			if ((object)m_Node == null)
 			{
 				return;
 			}
-			if (afu == null)
+			if (m_Key == null)
 			{
-				aft.Add(aVal);
+				m_Node.Add(aVal);
 			}
 			else
 			{
-				aft[afu] = aVal;
+				m_Node[m_Key] = aVal;
 			}
-			aft = null;
+			m_Node = null;
 		}
 	}
 }

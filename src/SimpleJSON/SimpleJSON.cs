@@ -19,17 +19,17 @@ namespace EnemyBehaviors
 {
 	internal partial class LazyJsonNode : JSONNode
 	{
-		private JSONNode aft;
-		private string afu;
+		private JSONNode m_Node;
+		private string m_Key;
 		public LazyJsonNode(JSONNode aNode)
 		{
-			aft = aNode;
-			afu = null;
+			m_Node = aNode;
+			m_Key = null;
 		}
 		public LazyJsonNode(JSONNode aNode, string aKey)
 		{
-			aft = aNode;
-			afu = aKey;
+			m_Node = aNode;
+			m_Key = aKey;
 		}
 		public override JSONNode this[int aIndex]
 		{
@@ -43,7 +43,7 @@ namespace EnemyBehaviors
 			{
 				JSONArray tmp = new JSONArray();
 				tmp.Add(value);
-				afv(tmp);
+				Set(tmp);
 			}
 		}
 		public override JSONNode this[string aKey]
@@ -56,20 +56,20 @@ namespace EnemyBehaviors
 			{
 				JSONClass tmp = new JSONClass();
 				tmp.Add(aKey, value);
-				afv(tmp);
+				Set(tmp);
 			}
 		}
 		public override void Add(JSONNode aItem)
 		{
 			JSONArray tmp = new JSONArray();
 			tmp.Add(aItem);
-			afv(tmp);
+			Set(tmp);
 		}
 		public override void Add(string aKey, JSONNode aItem)
 		{
 			JSONClass tmp = new JSONClass();
 			tmp.Add(aKey, aItem);
-			afv(tmp);
+			Set(tmp);
 		}
 		public override bool Equals(object obj)
 		{
@@ -93,16 +93,16 @@ namespace EnemyBehaviors
 		}
 		/// <summary>
 		/// The getters return 0, 0.0f, 0.0 or false whatever is stored, and still pass that default
-		/// to afv.
+		/// to Set.
 		/// </summary>
-		public override int AsInt { get { JSONData v = new JSONData(0); afv(v); return 0; } set { JSONData v = new JSONData(value); afv(v);
+		public override int AsInt { get { JSONData v = new JSONData(0); Set(v); return 0; } set { JSONData v = new JSONData(value); Set(v);
 } }
-		public override float AsFloat { get { JSONData v = new JSONData(0.0f); afv(v); return 0.0f; } set { JSONData v = new JSONData(value); afv(v); } }
-		public override double AsDouble { get { JSONData v = new JSONData(0.0); afv(v); return 0.0; } set { JSONData v = new JSONData(value); afv(v); } }
-		public override bool AsBool { get { JSONData v = new JSONData(false); afv(v); return false; } set { JSONData v = new JSONData(value); afv(v); } }
-		public override JSONArray AsArray { get { JSONArray tmp = new JSONArray(); afv(tmp); return tmp; } }
+		public override float AsFloat { get { JSONData v = new JSONData(0.0f); Set(v); return 0.0f; } set { JSONData v = new JSONData(value); Set(v); } }
+		public override double AsDouble { get { JSONData v = new JSONData(0.0); Set(v); return 0.0; } set { JSONData v = new JSONData(value); Set(v); } }
+		public override bool AsBool { get { JSONData v = new JSONData(false); Set(v); return false; } set { JSONData v = new JSONData(value); Set(v); } }
+		public override JSONArray AsArray { get { JSONArray tmp = new JSONArray(); Set(tmp); return tmp; } }
 
-		public override JSONClass AsObject { get { JSONClass tmp = new JSONClass(); afv(tmp); return tmp; } }
+		public override JSONClass AsObject { get { JSONClass tmp = new JSONClass(); Set(tmp); return tmp; } }
 
 
 		/// <summary>
