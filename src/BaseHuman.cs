@@ -13,7 +13,7 @@ public class BaseHuman : MonoBehaviour {
     private const int MaxEffectChildCount = 10;
     protected const int shootEffectSpwanRate = 2;
 
-    private const int GroundLayerMask = 1 << 8;
+    private static readonly int GroundLayerMask = 1 << GameManager.GroundLayer;
 
     [HideInInspector]
     public const string TypePlayer = "Player";
@@ -635,7 +635,7 @@ public class BaseHuman : MonoBehaviour {
             if (tempsprite != null) {
                 var tempblood = GameResource.GetPrefabReource(3);
                 // No more blood while MEffects already has 10 children.
-                if (tempblood != null && MEffects.childCount < 10) {
+                if (tempblood != null && MEffects.childCount < MaxEffectChildCount) {
                     var temp = Instantiate(tempblood, new Vector3(0, 0, 0), Quaternion.Euler(0, 0, 0)) as GameObject;
                     if (temp != null) {
                         SpriteRenderer bloodrenderer = temp.GetComponent<SpriteRenderer>();

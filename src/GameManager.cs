@@ -234,7 +234,7 @@ public class GameManager : MonoBehaviour
 
         PlayerData.current.Lastmapid = CurrentMap;
 
-        if(CurrentMap >= 17)
+        if(CurrentMap >= PlayerData.MapCount)
         {
             ExitGame();
             return;
@@ -435,7 +435,7 @@ public class GameManager : MonoBehaviour
 
     private void ShowNextMap()
     {
-        if (CurrentMap+1 >= 17)
+        if (CurrentMap+1 >= PlayerData.MapCount)
             return;
 
         GameResource.LoadMapData(CurrentMap + 1);
@@ -486,7 +486,7 @@ public class GameManager : MonoBehaviour
 
     private void OnApplicationQuit()
     {
-        MFileUtils.SaveData("player.dat", PlayerData.current.GetSaveData());
+        MFileUtils.SaveData(PlayerData.FileName, PlayerData.current.GetSaveData());
     }
 
     private void OnApplicationPause(bool paused)

@@ -118,7 +118,7 @@ public class Item : MonoBehaviour
                 case 1:
                     if (Gravity.IsGrounded && !Gravity.IsDeleteOnGround && !IsPlayerDrop)
                     {
-                        if (m_player.CurrentWeaponId == 66 && Itemdata.Length > 3)
+                        if (m_player.CurrentWeaponId == BaseHuman.HandWeaponId && Itemdata.Length > 3)
                         {
                             m_player.SwapWeapon(int.Parse(Itemdata[0]), int.Parse(Itemdata[1]), int.Parse(Itemdata[2]));
                             GameManager.Instance.RemoveItem(this);

@@ -171,13 +171,13 @@ public class MainMControl : MonoBehaviour
 		// Both the endless and new-game paths load the same "main" scene and differ only in
 		// SelectedMapId (100 here, 0 for a new game).
 		PlayerData.current.SelectedMapId = 100;
-		SceneManager.LoadScene ("main");
+		SceneManager.LoadScene (MainScene);
 	}
 
 	private void GotoNewGame ()
 	{
 		PlayerData.current.SelectedMapId = 0;
-		SceneManager.LoadScene ("main");
+		SceneManager.LoadScene (MainScene);
 	}
 
 	public void gotoFacebook ()
@@ -379,7 +379,7 @@ public class MainMControl : MonoBehaviour
 		if (PlayerData.current.IsFirst) {
 			PlayerData.current.SelectedMapId = 0;
 			PlayerData.current.IsFirst = false;
-			SceneManager.LoadScene ("main");
+			SceneManager.LoadScene (MainScene);
 			// LoadScene finishes on a later frame, so this save still runs.
 			PlayerData.current.SaveData ();
 
@@ -389,7 +389,7 @@ public class MainMControl : MonoBehaviour
 			// Lastmapid is updated in memory only. It reaches disk on the next SaveData.
 			PlayerData.current.Lastmapid = PlayerData.current.SelectedMapId;
 
-			SceneManager.LoadScene ("main");
+			SceneManager.LoadScene (MainScene);
 
 		}
 	}
@@ -397,7 +397,7 @@ public class MainMControl : MonoBehaviour
 	public void onOkPlayTutorial ()
 	{
 		PlayerData.current.SelectedMapId = 0;
-		SceneManager.LoadScene ("main");
+		SceneManager.LoadScene (MainScene);
 	}
 
 	/// <summary>
@@ -405,7 +405,7 @@ public class MainMControl : MonoBehaviour
 	/// </summary>
 	public void onExitPlayTutorial ()
 	{
-		SceneManager.LoadScene ("main");
+		SceneManager.LoadScene (MainScene);
 	}
 
 }

@@ -32,7 +32,7 @@ public class Player : BaseHuman
     {
         base.Awake();
 
-        TypeName = "Player";
+        TypeName = TypePlayer;
         IsAllowChangeUi = true;
 
         StartCoroutine(ResetPowerTime());
@@ -51,7 +51,7 @@ public class Player : BaseHuman
             SwapWeapon(PlayerData.current.BuyDefaultWeapon, -1, 1);
         }
         // 有武器
-        else if ((data.IsSetWeapon && data.Weaponid > 0) || CurrentWeaponId == 66)
+        else if ((data.IsSetWeapon && data.Weaponid > 0) || CurrentWeaponId == BaseHuman.HandWeaponId)
         {
             SwapWeapon(data.Weaponid, data.WeaponBullet, data.WeaponBulletStack);
         }
@@ -195,7 +195,7 @@ public class Player : BaseHuman
         {
             Life -= 1;
 
-            SecondWeaponId = 66;
+            SecondWeaponId = BaseHuman.HandWeaponId;
             secondBulletStack = 0;
             secondBullet = 0;
 
@@ -205,10 +205,10 @@ public class Player : BaseHuman
             }
             else
             {
-                SwapWeapon(66, 0, 0);
+                SwapWeapon(BaseHuman.HandWeaponId, 0, 0);
             }
 
-            SetSecondWeapon(66);
+            SetSecondWeapon(BaseHuman.HandWeaponId);
 
             mAnimator.Play("spawn_resurrection", -1, 0);
 

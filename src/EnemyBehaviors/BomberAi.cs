@@ -22,7 +22,7 @@ namespace EnemyBehaviors
         {
             base.OnUpdate();
             ExBoomBullet = GameResource.GetRunTimePrefab(2);
-            body.SwapWeapon(66);
+            body.SwapWeapon(BaseHuman.HandWeaponId);
             GameObject playerAbility = Object.Instantiate(GameResource.GetRunTimePrefab(1));
             if (playerAbility != null)
             {
