@@ -153,13 +153,13 @@ public class BaseHuman : MonoBehaviour {
         Vector3 bodyPosition = bodyCenterPoint.position + new Vector3(0, -1, 0);
         // No hit when the swing is too short: under 1 unit from the point below the body centre to
         // the shoot point, or under 0.3 apart horizontally.
-        if ((double)Vector2.Distance((Vector2)bodyPosition, (Vector2)shootPosition) < 1.0 || (double)Mathf.Abs(bodyPosition.x - shootPosition.x) < 0.300000011920929)
+        if (Vector2.Distance(bodyPosition, shootPosition) < 1f || Mathf.Abs(bodyPosition.x - shootPosition.x) < 0.3f)
             return;
-        RaycastHit2D[] hits = Physics2D.LinecastAll((Vector2)bodyPosition, (Vector2)shootPosition, GameManager.EnemyLayer);
+        RaycastHit2D[] hits = Physics2D.LinecastAll(bodyPosition, shootPosition, GameManager.EnemyLayer);
         if (hits != null && hits.Length > 0) {
             // Cooldown: each swing sets the next allowed time shootSpawnTime ahead, and every
             // target struck pushes it a further shootSpawnTime.
-            if ((double)Time.time < (double)this.timeToSpawnShoot)
+            if (Time.time < this.timeToSpawnShoot)
                 return;
             this.timeToSpawnShoot = Time.time + this.shootSpawnTime;
             foreach (RaycastHit2D hit in hits) {
@@ -170,9 +170,9 @@ public class BaseHuman : MonoBehaviour {
                 float force = Mathf.Sign(offsetX) * this.GunClass.WeaponInfo.Force * Mathf.Abs(2f - offsetX);
                 BaseHuman component = hit.collider.GetComponent<BaseHuman>();
                 // The first hit without a BaseHuman ends the loop, so hits after it are skipped.
-                if ((UnityEngine.Object)component == (UnityEngine.Object)null)
+                if (component == null)
                     break;
-                float damage = (float)this.GunClass.WeaponInfo.Damage * Mathf.Abs(1.5f - offsetX);
+                float damage = this.GunClass.WeaponInfo.Damage * Mathf.Abs(1.5f - offsetX);
                 if (this.GunClass.WeaponInfo.IsGun) {
                     damage /= 2f;
                     force /= 2f;
@@ -180,7 +180,7 @@ public class BaseHuman : MonoBehaviour {
                 // Always passed as a head hit, so TakeBeatDamage multiplies the damage by another
                 // 1.5.
                 component.TakeBeatDamage(damage, force, this.beatYForce, new Vector3(0.0f, 0.0f), true);
-                if ((UnityEngine.Object)this.MshootAudioSource != (UnityEngine.Object)null && !this.GunClass.WeaponInfo.IsGun)
+                if (this.MshootAudioSource != null && !this.GunClass.WeaponInfo.IsGun)
                     this.MshootAudioSource.Play();
                 this.OnBeat(component);
                 this.timeToSpawnShoot += this.shootSpawnTime;
@@ -238,13 +238,13 @@ public class BaseHuman : MonoBehaviour {
     }
 
     public void SetSkin(string skin) {
-        if (!((UnityEngine.Object)skinController != (UnityEngine.Object)null))
+        if (skinController == null)
             return;
         skinController.SetSkin(skin);
     }
 
     public void SetHeadColor(Color color) {
-        if (!((UnityEngine.Object)skinController != (UnityEngine.Object)null))
+        if (skinController == null)
             return;
         skinController.SetHeadColor(color);
     }
@@ -487,7 +487,7 @@ public class BaseHuman : MonoBehaviour {
     public void GetItem() {
         if (CurrentWeaponId == BaseHuman.HandWeaponId) {
             // Searches a 2 × 2 box around the body centre on the item layer.
-            Collider2D[] temparr = Physics2D.OverlapAreaAll((Vector2)(bodyCenterPoint.position + new Vector3(1, 1)), (Vector2)(bodyCenterPoint.position + new Vector3(-1, -1)), 1 << GameManager.ItemLayer);
+            Collider2D[] temparr = Physics2D.OverlapAreaAll(bodyCenterPoint.position + new Vector3(1, 1), bodyCenterPoint.position + new Vector3(-1, -1), 1 << GameManager.ItemLayer);
             if (temparr == null || temparr.Length == 0)
                 return;
 
@@ -620,7 +620,7 @@ public class BaseHuman : MonoBehaviour {
                     tempp.x = UnityEngine.Random.Range(-0.2f, 0);
         if (tempp.y > -0.34f)
             tempp.y = -0.36f;
-        if ((double)Time.time >= (double)nextBloodTime) {
+        if (Time.time >= nextBloodTime) {
             nextBloodTime = Time.time;
             int tempstep;
             // Random.Range with ints excludes the max, so every table index can be picked. Only
@@ -662,20 +662,20 @@ public class BaseHuman : MonoBehaviour {
         switch (this.GunClass.WeaponInfo.BulletPrefTab) {
             case 1:
                 var shellobj = UnityEngine.Object.Instantiate<GameObject>(GameResource.GetPrefabReource(10));
-                if ((UnityEngine.Object)shellobj != (UnityEngine.Object)null) {
+                if (shellobj != null) {
                     shellobj.transform.position = shootpoint.position;
                     shellobj.transform.rotation = Quaternion.Euler(0.0f, 0.0f, angle);
                     Assets.Scripts.Game.Physic.Rocket component = shellobj.GetComponent<Assets.Scripts.Game.Physic.Rocket>();
                     component.shooter = TypeName;
                     component.AddForce(angle, 6f);
                     this.PlayShootEffect(UnityEngine.Vector3.zero, currentAngle, GunClass.WeaponInfo.ShootEffectType, this.IsSpecial);
-                    if ((UnityEngine.Object)this.MshootAudioSource != (UnityEngine.Object)null)
+                    if (this.MshootAudioSource != null)
                         this.MshootAudioSource.Play();
                 }
                 break;
             default:
                 var tmp_pf = ObjectPool.current.GetObject(this.GunClass.bulletPretab.gameObject);
-                if ((UnityEngine.Object)tmp_pf != (UnityEngine.Object)null) {
+                if (tmp_pf != null) {
                     SpriteRenderer component = tmp_pf.GetComponent<SpriteRenderer>();
                     Color white;
                     if (this.GunClass.WeaponInfo.BulletPrefTab == 2)
@@ -688,15 +688,15 @@ public class BaseHuman : MonoBehaviour {
                     tmp_pf.SetActive(true);
                     Bullet bullet = tmp_pf.GetComponent<Bullet>();
                     bullet.angle = angle;
-                    bullet.damage = (float)this.GunClass.WeaponInfo.Damage;
-                    bullet.punchForce = (float)this.GunClass.WeaponInfo.Force;
+                    bullet.damage = this.GunClass.WeaponInfo.Damage;
+                    bullet.punchForce = this.GunClass.WeaponInfo.Force;
                     bullet.shooter = TypeName;
                     bullet.IsSpecial = this.IsSpecial;
                     // Multi-shot bullets get up to 0.01 extra speed.
                     if (isMulti)
                         bullet.speed += UnityEngine.Random.Range(0.0f, 1f / 100f);
                     this.PlayShootEffect(UnityEngine.Vector3.zero, currentAngle, GunClass.WeaponInfo.ShootEffectType, this.IsSpecial);
-                    if ((UnityEngine.Object)this.MshootAudioSource != (UnityEngine.Object)null)
+                    if (this.MshootAudioSource != null)
                         this.MshootAudioSource.Play();
                 }
                 break;
@@ -732,16 +732,16 @@ public class BaseHuman : MonoBehaviour {
             tempanimator.SetFloat("IsStart", special ? 2f : 1f);
             StartCoroutine(EffectResetRoutine());
             // The int max is excluded: effect type 1 picks 0–2, other types 4–5.
-            tempanimator.SetFloat("BulletTyle", effectType == 1 ? (float)UnityEngine.Random.Range(0, 3) : (float)UnityEngine.Random.Range(4, 6));
+            tempanimator.SetFloat("BulletTyle", effectType == 1 ? UnityEngine.Random.Range(0, 3) : UnityEngine.Random.Range(4, 6));
         }
         float zfixangle = angle - GunClass.effectspoint.transform.rotation.eulerAngles.z;
         GunClass.effectspoint.transform.Rotate(0f, 0f, zfixangle, Space.World);
         // Weapons with DelayEffect 0 skip the weapon animation but still turn the muzzle effect.
         if (UnityEngine.Mathf.Approximately(GunClass.WeaponInfo.DelayEffect, 0f))
             return;
-        if ((double)UnityEngine.Time.time >= (double)this.timeToSpawnShootEffect) {
+        if (UnityEngine.Time.time >= this.timeToSpawnShootEffect) {
             this.timeToSpawnShootEffect = UnityEngine.Time.time;
-            if ((double)GunClass.WeaponInfo.OneShotNumBullet == 2.0)
+            if (GunClass.WeaponInfo.OneShotNumBullet == 2)
                 GunClass.WeaponAnimator.Play("shoot2");
             else
                 GunClass.WeaponAnimator.Play("shoot");

@@ -189,7 +189,7 @@ public class Enemy : BaseHuman
 		}
 
 
-		Collider2D[] ccc = Physics2D.OverlapAreaAll(downRight, topLeft, (int)GameManager.PlayerLayer);
+		Collider2D[] ccc = Physics2D.OverlapAreaAll(downRight, topLeft, GameManager.PlayerLayer);
 
 		foreach (Collider2D item in ccc)
 		{
@@ -225,9 +225,9 @@ public class Enemy : BaseHuman
 
 		bool isBeatten = false;
 		// The player box is 3 units wide and the enemy box 2; both are 1 unit tall around pos.
-		Collider2D[] targets = Physics2D.OverlapAreaAll(new Vector2(pos.x - 1.5f, pos.y - 0.5f), new Vector2(pos.x + 1.5f, pos.y + 0.5f), (int)GameManager.PlayerLayer);
+		Collider2D[] targets = Physics2D.OverlapAreaAll(new Vector2(pos.x - 1.5f, pos.y - 0.5f), new Vector2(pos.x + 1.5f, pos.y + 0.5f), GameManager.PlayerLayer);
 
-		Collider2D[] targets2 = Physics2D.OverlapAreaAll(new Vector2(pos.x - 1, pos.y - 0.5f), new Vector2(pos.x + 1, pos.y + 0.5f), (int)GameManager.EnemyLayer);
+		Collider2D[] targets2 = Physics2D.OverlapAreaAll(new Vector2(pos.x - 1, pos.y - 0.5f), new Vector2(pos.x + 1, pos.y + 0.5f), GameManager.EnemyLayer);
 
 		foreach (Collider2D item in targets)
 		{

@@ -115,13 +115,13 @@ public class MainMControl : MonoBehaviour
 	
 	private void cligkcgotoShop ()
 	{
-		((UIPanel)this.ShopPanel).GetComponent<ShopMenu> ().InitShop ();
+		this.ShopPanel.GetComponent<ShopMenu> ().InitShop ();
 		this.MoveToPanel (ShopPanel);
 	}
 	
 	private void clickgotoLeader ()
 	{
-		((UIPanel)this.LeaderPanel).GetComponent<GameLeaderBoard> ().Connect ();
+		this.LeaderPanel.GetComponent<GameLeaderBoard> ().Connect ();
 		this.MoveToPanel (LeaderPanel);
 	}
 
@@ -228,17 +228,17 @@ public class MainMControl : MonoBehaviour
 
 	private void GotoSetting ()
 	{
-		((UISlider)this.SettingPanel.transform.FindChild ("sliderVol").GetComponent<UISlider> ()).value = PlayerData.current.AudioValue;
-		((UISlider)this.SettingPanel.transform.FindChild ("sliderMusic").GetComponent<UISlider> ()).value = PlayerData.current.MusicValue;
-		((UIToggle)this.SettingPanel.transform.FindChild ("UIToggleDynamicMode").GetComponent<UIToggle> ()).value = PlayerData.current.IsControlDynamicMode;
+		this.SettingPanel.transform.FindChild ("sliderVol").GetComponent<UISlider> ().value = PlayerData.current.AudioValue;
+		this.SettingPanel.transform.FindChild ("sliderMusic").GetComponent<UISlider> ().value = PlayerData.current.MusicValue;
+		this.SettingPanel.transform.FindChild ("UIToggleDynamicMode").GetComponent<UIToggle> ().value = PlayerData.current.IsControlDynamicMode;
 		this.MoveToPanel (SettingPanel);
 	}
 
 	private void GotoSetFromSetting ()
 	{
-		PlayerData.current.AudioValue = ((UISlider)this.SettingPanel.transform.FindChild ("sliderVol").GetComponent<UISlider> ()).value;
-		PlayerData.current.MusicValue = ((UISlider)this.SettingPanel.transform.FindChild ("sliderMusic").GetComponent<UISlider> ()).value;
-		PlayerData.current.IsControlDynamicMode = ((UIToggle)this.SettingPanel.transform.FindChild ("UIToggleDynamicMode").GetComponent<UIToggle> ()).value;
+		PlayerData.current.AudioValue = this.SettingPanel.transform.FindChild ("sliderVol").GetComponent<UISlider> ().value;
+		PlayerData.current.MusicValue = this.SettingPanel.transform.FindChild ("sliderMusic").GetComponent<UISlider> ().value;
+		PlayerData.current.IsControlDynamicMode = this.SettingPanel.transform.FindChild ("UIToggleDynamicMode").GetComponent<UIToggle> ().value;
 		// Only the effect volume is applied to the listener immediately.
 		AudioListener.volume = PlayerData.current.AudioValue;
 		this.MoveToPanel (MainPanel);
