@@ -536,9 +536,8 @@ public class BaseHuman : MonoBehaviour {
         OnTakeDamageShoot();
         // Blood shifts 0.1–0.32 along the shot's horizontal direction.
         desPosition.x += Mathf.Sign(Mathf.Cos(Mathf.Deg2Rad * angle)) * UnityEngine.Random.Range(0.1f, 0.32f);
-        Vector3 tempp = desPosition;
         var blood_type = ishead ? GameResource.MGameBloodType.ShootHead : GameResource.MGameBloodType.Shoot;
-        SpawnBloodEffect(tempp, (int)blood_type, ishead ? (int)GameResource.MGameBloodEffectType.Head : (int)GameResource.MGameBloodEffectType.Normal);
+        SpawnBloodEffect(desPosition, (int)blood_type, ishead ? (int)GameResource.MGameBloodEffectType.Head : (int)GameResource.MGameBloodEffectType.Normal);
     }
 
     public void TakeBeatDamage(float damage, float xforce, float yforce, Vector3 desPosition, bool ishead = false) {
@@ -551,9 +550,8 @@ public class BaseHuman : MonoBehaviour {
         if (ishead)
             tempdamage *= 1.5f;
         RemoveHp(tempdamage);
-        Vector3 tempp = desPosition;
         var blood_type = GameResource.MGameBloodType.Shoot;
-        SpawnBloodEffect(tempp, (int)blood_type, ishead ? (int)GameResource.MGameBloodEffectType.Head : (int)GameResource.MGameBloodEffectType.Normal);
+        SpawnBloodEffect(desPosition, (int)blood_type, ishead ? (int)GameResource.MGameBloodEffectType.Head : (int)GameResource.MGameBloodEffectType.Normal);
     }
 
     protected void effDeathDamage() {
@@ -653,11 +651,6 @@ public class BaseHuman : MonoBehaviour {
     protected void shootAngle(float angle, bool isMulti = true) {
         // Counted before spawning, even if no projectile appears.
         ReNumShoot += 1.0f;
-        float tempx = 0;
-        float tempy = 0;
-        Vector3 position = new Vector3(tempx, tempy, shootpoint.position.z);
-        position.x = this.shootpoint.position.x + Mathf.Cos(Mathf.Deg2Rad * angle) * 2f;
-        position.y = this.shootpoint.position.y + Mathf.Sin(Mathf.Deg2Rad * angle) * 2f;
         // Tab 1 fires a rocket; any other tab takes a pooled bullet, tinted red for tab 2.
         switch (this.GunClass.WeaponInfo.BulletPrefTab) {
             case 1:
@@ -677,12 +670,7 @@ public class BaseHuman : MonoBehaviour {
                 var tmp_pf = ObjectPool.current.GetObject(this.GunClass.bulletPretab.gameObject);
                 if (tmp_pf != null) {
                     SpriteRenderer component = tmp_pf.GetComponent<SpriteRenderer>();
-                    Color white;
-                    if (this.GunClass.WeaponInfo.BulletPrefTab == 2)
-                        white = Color.red;
-                    else
-                        white = Color.white;
-                    component.color = white;
+                    component.color = this.GunClass.WeaponInfo.BulletPrefTab == 2 ? Color.red : Color.white;
                     tmp_pf.transform.position = shootpoint.position;
                     tmp_pf.transform.rotation = Quaternion.Euler(0.0f, 0.0f, angle);
                     tmp_pf.SetActive(true);

@@ -139,7 +139,7 @@ public class Enemy : BaseHuman
 
 		IsLockShoot = true;
 
-		Coroutine mCl = StartCoroutine(ReloadBeat(xdistance, angle));
+		StartCoroutine(ReloadBeat(xdistance, angle));
 	}
 
 	IEnumerator ReloadBeat(float x, float angle)
@@ -543,7 +543,7 @@ public class Enemy : BaseHuman
 	public void CallFunc(CallBackFunc funcCall, float secondWaitCall)
 	{
 		// The callback is lost if this object is destroyed or disabled before the wait ends.
-		Coroutine mCl = StartCoroutine(AiExcuteYield(funcCall, secondWaitCall));
+		StartCoroutine(AiExcuteYield(funcCall, secondWaitCall));
 	}
 
 	IEnumerator AiExcuteYield(CallBackFunc func, float timeWait)

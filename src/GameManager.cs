@@ -161,7 +161,7 @@ public class GameManager : MonoBehaviour
         ResetGame();
 
         mScriptUiManager.HideAllGameButton();
-        Assets.Scripts.Game.Map.MapData mapData = GameResource.LoadMapData(CurrentMap);
+        GameResource.LoadMapData(CurrentMap);
 
         GameResource.LoadMapResource(CurrentMap);
         InitGame(GameResource.GetMapData(CurrentMap));
@@ -439,7 +439,7 @@ public class GameManager : MonoBehaviour
             return;
 
         GameResource.LoadMapData(CurrentMap + 1);
-        GameObject backGroundPrefab = GameResource.LoadMapBackGround(CurrentMap + 1);
+        GameResource.LoadMapBackGround(CurrentMap + 1);
         GameResource.LoadMapResource(CurrentMap + 1);
     }
 

@@ -114,7 +114,7 @@ public class GameResource : MonoBehaviour
                         gameObjects.Add(reource);
                         break;
                     case ResourceType.AudioClip:
-                        AudioClip auidoClip = LoadAudioClip(MAudioClipType.Weapon, item.Path);
+                        LoadAudioClip(MAudioClipType.Weapon, item.Path);
                         break;
                 }
             }
@@ -465,7 +465,7 @@ public class GameResource : MonoBehaviour
     static GameObject[] mapGamePrefab;
     public static void LoadMapResource(MapData mapData)
     {
-        AudioClip MapBGm = LoadAudioClip(MAudioClipType.Map, mapData.MapSound);
+        LoadAudioClip(MAudioClipType.Map, mapData.MapSound);
         if (mapGamePrefab != null)
         {
             Array.Clear(mapGamePrefab, 0, mapGamePrefab.Length);

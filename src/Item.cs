@@ -163,7 +163,7 @@ public class Item : MonoBehaviour
         if (effectGameObject != null)
         {
             ParticleSystem component = effectGameObject.GetComponent<ParticleSystem>();
-            component.GetComponent<ParticleSystem>().Play();
+            component.Play();
             effectGameObject.transform.position = vec3_;
         }
 

@@ -90,8 +90,7 @@ public class MainMControl : MonoBehaviour
 
 	private void clickgotoLanternApp ()
 	{
-		string url = string.Empty;
-		url = "https://play.google.com/store/apps/details?id=com.game.char_adv_3";
+		string url = "https://play.google.com/store/apps/details?id=com.game.char_adv_3";
 		if (string.IsNullOrEmpty (url))
 			return;
 		Application.OpenURL (url);

@@ -240,7 +240,7 @@ public class Player : BaseHuman
         if (p1 != null)
         {
             var ps = p1.GetComponent<ParticleSystem>();
-            ps.GetComponent<ParticleSystem>().Play();
+            ps.Play();
             p1.transform.parent = MEffects;
             p1.transform.localPosition = new Vector3(-0.2f, -1.2f, 0f);
             

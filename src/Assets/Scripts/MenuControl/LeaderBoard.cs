@@ -289,7 +289,6 @@ namespace Assets.Scripts.MenuControl
                 var node = JSONNode.Parse(www.text);
                 bool isSucess = node["success"].AsBool;
                 string message = node["message"].Value;
-                string ss = node["data"].ToString();
                 var result = new ScoreResultEventArgs(isSucess, message, null);
                 OnAddScoreSuccess(result);
             }
@@ -315,7 +314,6 @@ namespace Assets.Scripts.MenuControl
                     var node = JSONNode.Parse(www.text);
                     bool isSucess = node["success"].AsBool;
                     string message = node["message"].Value;
-                    string ss = node["data"].ToString();
                     var data = new List<ScoreResultData>();
                     if (node["data"] != null)
                     {
