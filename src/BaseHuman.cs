@@ -168,9 +168,9 @@ public class BaseHuman : MonoBehaviour {
                 // signed offset. Example: Damage 10 at offsetX 0.5 gives 10, at 1.5 gives 0, and
                 // at -1 gives 25.
                 float force = Mathf.Sign(offsetX) * this.GunClass.WeaponInfo.Force * Mathf.Abs(2f - offsetX);
-                BaseHuman component = hit.collider.GetComponent<BaseHuman>();
+                BaseHuman human = hit.collider.GetComponent<BaseHuman>();
                 // The first hit without a BaseHuman ends the loop, so hits after it are skipped.
-                if (component == null)
+                if (human == null)
                     break;
                 float damage = this.GunClass.WeaponInfo.Damage * Mathf.Abs(1.5f - offsetX);
                 if (this.GunClass.WeaponInfo.IsGun) {
@@ -179,10 +179,10 @@ public class BaseHuman : MonoBehaviour {
                 }
                 // Always passed as a head hit, so TakeBeatDamage multiplies the damage by another
                 // 1.5.
-                component.TakeBeatDamage(damage, force, this.beatYForce, new Vector3(0.0f, 0.0f), true);
+                human.TakeBeatDamage(damage, force, this.beatYForce, new Vector3(0.0f, 0.0f), true);
                 if (this.MshootAudioSource != null && !this.GunClass.WeaponInfo.IsGun)
                     this.MshootAudioSource.Play();
-                this.OnBeat(component);
+                this.OnBeat(human);
                 this.timeToSpawnShoot += this.shootSpawnTime;
                 // A gun butt strikes only the first target, at half damage and half force.
                 if (this.GunClass.WeaponInfo.IsGun)
@@ -194,9 +194,9 @@ public class BaseHuman : MonoBehaviour {
     public void ResetGunPos() {
         // x uses half the radius and y the full radius. Example: angle 0, radius 0.2 gives (Cx +
         // 0.1, Cy).
-        Vector2 vector2 = new Vector2(GunClass.WeaponInfo.Cx + Mathf.Cos(currentAngle * Mathf.Deg2Rad) * minAngleRadius / 2f, GunClass.WeaponInfo.Cy + Mathf.Sin(currentAngle * Mathf.Deg2Rad) * minAngleRadius);
-        MWeapon.transform.localPosition = new Vector3(vector2.x, vector2.y);
-        tempGunShootPoint = vector2;
+        Vector2 gunPosition = new Vector2(GunClass.WeaponInfo.Cx + Mathf.Cos(currentAngle * Mathf.Deg2Rad) * minAngleRadius / 2f, GunClass.WeaponInfo.Cy + Mathf.Sin(currentAngle * Mathf.Deg2Rad) * minAngleRadius);
+        MWeapon.transform.localPosition = new Vector3(gunPosition.x, gunPosition.y);
+        tempGunShootPoint = gunPosition;
     }
 
     public void ChangeAngle(float angle) {
@@ -210,14 +210,14 @@ public class BaseHuman : MonoBehaviour {
 
     public void ChangeAngle(float angle, float xDistance, float yDistance) {
         currentAngle = angle;
-        Vector2 vector2 = new Vector2(0, 0);
+        Vector2 gunPosition = new Vector2(0, 0);
         // Example: GunCenterPoint.x 0, xDistance 1, radius 0.2 gives x = 0.5 + 0.2 = 0.7.
-        vector2.x = GunCenterPoint.x + xDistance / 2f + Mathf.Sign(xDistance) * minAngleRadius;
-        vector2.y = GunCenterPoint.y + yDistance;
-        MWeapon.transform.localPosition = new Vector3(vector2.x, vector2.y);
+        gunPosition.x = GunCenterPoint.x + xDistance / 2f + Mathf.Sign(xDistance) * minAngleRadius;
+        gunPosition.y = GunCenterPoint.y + yDistance;
+        MWeapon.transform.localPosition = new Vector3(gunPosition.x, gunPosition.y);
         float z = angle - MWeapon.transform.rotation.eulerAngles.z;
         MWeapon.transform.Rotate(0, 0, z, Space.World);
-        tempGunShootPoint = vector2;
+        tempGunShootPoint = gunPosition;
     }
 
     public bool RemoveBullet() {
@@ -326,9 +326,9 @@ public class BaseHuman : MonoBehaviour {
     IEnumerator ReloadRoutine() {
         yield return new WaitForSeconds(GunClass.WeaponInfo.ReloadBulletTime);
         //删除总动画
-        foreach (iTween var in MWeapon.GetComponents<iTween>()) {
-            var.isRunning = false;
-            Destroy(var);
+        foreach (iTween tween in MWeapon.GetComponents<iTween>()) {
+            tween.isRunning = false;
+            Destroy(tween);
         }
         //刷载弹药更换函数
         OnReloadWeapon();
@@ -492,8 +492,8 @@ public class BaseHuman : MonoBehaviour {
                 return;
 
             Item temp = null;
-            foreach (UnityEngine.Collider2D var in temparr) {
-                temp = var.transform.GetComponent<Item>();
+            foreach (UnityEngine.Collider2D collider in temparr) {
+                temp = collider.transform.GetComponent<Item>();
                 // Takes the first item not dropped by a player. If every item is a player drop,
                 // the last one looked at is taken.
                 if (temp.IsPlayerDrop == false)
@@ -658,9 +658,9 @@ public class BaseHuman : MonoBehaviour {
                 if (shellobj != null) {
                     shellobj.transform.position = shootpoint.position;
                     shellobj.transform.rotation = Quaternion.Euler(0.0f, 0.0f, angle);
-                    Assets.Scripts.Game.Physic.Rocket component = shellobj.GetComponent<Assets.Scripts.Game.Physic.Rocket>();
-                    component.shooter = TypeName;
-                    component.AddForce(angle, 6f);
+                    Assets.Scripts.Game.Physic.Rocket rocket = shellobj.GetComponent<Assets.Scripts.Game.Physic.Rocket>();
+                    rocket.shooter = TypeName;
+                    rocket.AddForce(angle, 6f);
                     this.PlayShootEffect(UnityEngine.Vector3.zero, currentAngle, GunClass.WeaponInfo.ShootEffectType, this.IsSpecial);
                     if (this.MshootAudioSource != null)
                         this.MshootAudioSource.Play();
@@ -669,8 +669,8 @@ public class BaseHuman : MonoBehaviour {
             default:
                 var tmp_pf = ObjectPool.current.GetObject(this.GunClass.bulletPretab.gameObject);
                 if (tmp_pf != null) {
-                    SpriteRenderer component = tmp_pf.GetComponent<SpriteRenderer>();
-                    component.color = this.GunClass.WeaponInfo.BulletPrefTab == 2 ? Color.red : Color.white;
+                    SpriteRenderer bulletRenderer = tmp_pf.GetComponent<SpriteRenderer>();
+                    bulletRenderer.color = this.GunClass.WeaponInfo.BulletPrefTab == 2 ? Color.red : Color.white;
                     tmp_pf.transform.position = shootpoint.position;
                     tmp_pf.transform.rotation = Quaternion.Euler(0.0f, 0.0f, angle);
                     tmp_pf.SetActive(true);

@@ -189,9 +189,9 @@ public class Enemy : BaseHuman
 		}
 
 
-		Collider2D[] ccc = Physics2D.OverlapAreaAll(downRight, topLeft, GameManager.PlayerLayer);
+		Collider2D[] targets = Physics2D.OverlapAreaAll(downRight, topLeft, GameManager.PlayerLayer);
 
-		foreach (Collider2D item in ccc)
+		foreach (Collider2D item in targets)
 		{
 
 			if (item is CircleCollider2D)
@@ -272,9 +272,9 @@ public class Enemy : BaseHuman
 
 			cloneBom.transform.position = new Vector3(pos.x, pos.y - 1.7f, 0);
 
-			Animator apc = cloneBom.GetComponent<Animator>();
+			Animator animator = cloneBom.GetComponent<Animator>();
 			// The trigger shows whether either box held a collider.
-			apc.SetTrigger(isBeatten ? StringTable.cy(9573) : StringTable.cy(9582));
+			animator.SetTrigger(isBeatten ? StringTable.cy(9573) : StringTable.cy(9582));
 
 		}
 
@@ -460,11 +460,11 @@ public class Enemy : BaseHuman
 
 		DropWeapon(false);
 
-		Collider2D[] xollider = GetComponentsInChildren<Collider2D>();
+		Collider2D[] colliders = GetComponentsInChildren<Collider2D>();
 
-		for (int i = 0; i < xollider.Length; i++)
+		for (int i = 0; i < colliders.Length; i++)
 		{
-			xollider[i].isTrigger = false;
+			colliders[i].isTrigger = false;
 		}
 
 		mAnimator.SetTrigger(IsLastShootHead ? StringTable.cy(9428) : StringTable.cy(9445));
@@ -519,8 +519,8 @@ public class Enemy : BaseHuman
 
 	private void StopAIExcute()
 	{
-		iTween[] xteens = GetComponents<iTween>();
-		if (xteens.Length > 0)
+		iTween[] tweens = GetComponents<iTween>();
+		if (tweens.Length > 0)
 		{
 			// Stop is called only when tweens are attached.
 			iTween.Stop(this.gameObject);

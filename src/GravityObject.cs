@@ -119,8 +119,8 @@ public class GravityObject : MonoBehaviour
         {
             return current;
         }
-        float num = Mathf.Sign(target - current);
-        current += maxDelta * Time.deltaTime * num;
-        return (Mathf.Sign(target - current) != num) ? target : current;
+        float sign = Mathf.Sign(target - current);
+        current += maxDelta * Time.deltaTime * sign;
+        return (Mathf.Sign(target - current) != sign) ? target : current;
     }
 }

@@ -157,14 +157,14 @@ public class Item : MonoBehaviour
 
         }
     }
-    void CreateHpEffect(Vector3 vec3_)
+    void CreateHpEffect(Vector3 position)
     {
         GameObject effectGameObject = Instantiate(GameResource.GetPrefabReource(6), new Vector3(0, 0, 0), Quaternion.Euler(0, 0, 0)) as GameObject;
         if (effectGameObject != null)
         {
-            ParticleSystem component = effectGameObject.GetComponent<ParticleSystem>();
-            component.Play();
-            effectGameObject.transform.position = vec3_;
+            ParticleSystem particles = effectGameObject.GetComponent<ParticleSystem>();
+            particles.Play();
+            effectGameObject.transform.position = position;
         }
 
     }

@@ -280,7 +280,7 @@ public class MainMControl : MonoBehaviour
 			Debug.Log ("Map prefab is null");
 			return;
 		}
-		float num = 0f;
+		float slot = 0f;
 		int i = 0;
 		// Destroy is deferred to the end of the frame, so childCount does not shrink during this
 		// loop and every child is visited.
@@ -296,23 +296,23 @@ public class MainMControl : MonoBehaviour
 				// Hidden maps take no slot. Items sit 200 units apart: three shown maps land at x
 				// = 0, 200 and 400.
 				if (item.IsShow) {
-					GameObject gameObject = NGUITools.AddChild (this.WrapMap.gameObject, this.mapprefab);
-					if (gameObject != null) {
-						MapItem component = gameObject.GetComponent<MapItem> ();
-						component.SetData (item, this);
-						gameObject.transform.localPosition = new Vector3 (0f + num++ * 200f, 0f, 0f);
-						gameObject.transform.localScale = Vector3.one;
-						gameObject.transform.localRotation = Quaternion.identity;
+					GameObject mapObject = NGUITools.AddChild (this.WrapMap.gameObject, this.mapprefab);
+					if (mapObject != null) {
+						MapItem mapItem = mapObject.GetComponent<MapItem> ();
+						mapItem.SetData (item, this);
+						mapObject.transform.localPosition = new Vector3 (0f + slot++ * 200f, 0f, 0f);
+						mapObject.transform.localScale = Vector3.one;
+						mapObject.transform.localRotation = Quaternion.identity;
 					}
 				}
 			}
 			// The trailing fake item takes the next slot (x = 600 in that example). It is added
 			// only when Mapdata exists.
-			GameObject gameObject2 = NGUITools.AddChild (this.WrapMap.gameObject, this.mapfakeprefab);
-			if (gameObject2 != null) {
-				gameObject2.transform.localPosition = new Vector3 (0f + num++ * 200f, 0f, 0f);
-				gameObject2.transform.localScale = Vector3.one;
-				gameObject2.transform.localRotation = Quaternion.identity;
+			GameObject fakeObject = NGUITools.AddChild (this.WrapMap.gameObject, this.mapfakeprefab);
+			if (fakeObject != null) {
+				fakeObject.transform.localPosition = new Vector3 (0f + slot++ * 200f, 0f, 0f);
+				fakeObject.transform.localScale = Vector3.one;
+				fakeObject.transform.localRotation = Quaternion.identity;
 			}
 		}
 	}

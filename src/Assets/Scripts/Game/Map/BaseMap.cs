@@ -43,29 +43,29 @@ namespace Assets.Scripts.Game.Map
 
         protected void InitMap()
         {
-            var list = new List<BotInfo>();
+            var bots = new List<BotInfo>();
             // Entries that fail to parse are dropped, so ListBot indices need not match
             // Data.BotDataItem.
             for (var i = 0; i < Data.BotDataItem.Count; i++)
             {
-                var item = BotInfo.ParseBot(Data.BotDataItem[i]);
-                if (item != null)
+                var bot = BotInfo.ParseBot(Data.BotDataItem[i]);
+                if (bot != null)
                 {
-                    list.Add(item);
+                    bots.Add(bot);
                 }
             }
-            ListBot = list.ToArray();
+            ListBot = bots.ToArray();
 
-            var list2 = new List<ItemInfo>();
+            var items = new List<ItemInfo>();
             for (var j = 0; j < Data.ItemData.Count; j++)
             {
-                var item2 = ItemInfo.ParseItemInfo(Data.ItemData[j]);
-                if (item2 != null)
+                var item = ItemInfo.ParseItemInfo(Data.ItemData[j]);
+                if (item != null)
                 {
-                    list2.Add(item2);
+                    items.Add(item);
                 }
             }
-            ListItem = list2.ToArray();
+            ListItem = items.ToArray();
         }
 
         public virtual void Destroy()
