@@ -336,26 +336,10 @@ public class MainMControl : MonoBehaviour
 	private void MoveToPanel (UIPanel pNext)
 	{
 		if (this.pFocus != null) {
-			iTween.MoveTo (this.pFocus.gameObject, iTween.Hash (new object[]{
-				"time",
-				1f,
-				"position",
-				new Vector3 (900f, 0f, 0f),
-				"islocal",
-				true
-			}));
+			iTween.MoveTo (this.pFocus.gameObject, iTween.Hash ("time", 1f, "position", new Vector3 (900f, 0f, 0f), "islocal", true));
 			iTween.RotateTo (this.pFocus.gameObject, new Vector3 (0f, 0f, 180f), 1f);
 		}
-		iTween.MoveTo (pNext.gameObject, iTween.Hash (new object[]{
-			"delay",
-			0.2f,
-			"time",
-			1f,
-			"position",
-			new Vector3 (0f, 0f, 0f),
-			"islocal",
-			true
-		}));
+		iTween.MoveTo (pNext.gameObject, iTween.Hash ("delay", 0.2f, "time", 1f, "position", new Vector3 (0f, 0f, 0f), "islocal", true));
 		iTween.RotateTo (pNext.gameObject, new Vector3 (0f, 0f, 0f), 1f);
 		// Focus changes at once, so a second call made mid-tween moves the new panel out.
 		this.pFocus = pNext;

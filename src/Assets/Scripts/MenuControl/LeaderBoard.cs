@@ -218,15 +218,13 @@ namespace Assets.Scripts.MenuControl
         public void AddScore(string username, int score)
         {
             string key = CryptoHelper.Md5Crypt(_serverUrlGet + username + score);
-            string url = string.Format("{0}?act=ADD&gt={1}&username={2}&score={3}&key={4}&platform={5}", new object[]
-            {
+            string url = string.Format("{0}?act=ADD&gt={1}&username={2}&score={3}&key={4}&platform={5}",
                 this._serverUrl, 
                 this.GameTable, 
                 Uri.EscapeDataString(username), 
                 score, 
                 key, 
-                this.Platform
-            });
+                this.Platform);
             StartCoroutine(this.AddScoreAsync(url));
         }
         /// <summary>
@@ -239,15 +237,13 @@ namespace Assets.Scripts.MenuControl
         {
             endate = endate.AddDays(1f);
             string key = CryptoHelper.Md5Crypt(_serverUrlGet + this.GameTable);
-            string url = string.Format("{0}?act=RANK&gt={1}&iNum={2}&wcStartDate={3}&wcEndDate={4}&key={5}", new object[]
-            {
+            string url = string.Format("{0}?act=RANK&gt={1}&iNum={2}&wcStartDate={3}&wcEndDate={4}&key={5}",
                 this._serverUrl, 
                 this.GameTable,
                 num, 
                 startDate.ToString("yyyy-MM-dd"), 
                 endate.ToString("yyyy-MM-dd"), 
-                key
-            });
+                key);
             StartCoroutine(this.GetScoreListAsync(url));
         }
         /// <summary>
@@ -261,16 +257,14 @@ namespace Assets.Scripts.MenuControl
         {
             endate = endate.AddDays(1f);
             string key = CryptoHelper.Md5Crypt(_serverUrlGet + this.GameTable);
-            string url = string.Format("{0}?act=USER_RANK&gt={1}&iNum={2}&wcStartDate={3}&wcEndDate={4}&key={5}&username={6}", new object[]
-            {
+            string url = string.Format("{0}?act=USER_RANK&gt={1}&iNum={2}&wcStartDate={3}&wcEndDate={4}&key={5}&username={6}",
                 this._serverUrl, 
                 this.GameTable,
                 num, 
                 startDate.ToString("yyyy-MM-dd"), 
                 endate.ToString("yyyy-MM-dd"), 
                 key, 
-                Uri.EscapeDataString(username)
-            });
+                Uri.EscapeDataString(username));
             StartCoroutine(this.GetScoreListAsync(url));
         }
         /// <summary>

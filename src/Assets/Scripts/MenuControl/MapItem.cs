@@ -31,7 +31,7 @@ namespace Assets.Scripts.MenuControl
 				this.numStar = value;
 				if (this.star01 != null) 
 				if (this.star02 != null) 
-				if(!(this.star03 == null))
+				if (this.star03 != null)
 				{
 					// Counts above 3 are clamped and stored as 3. Zero or negative shows three
 					// empty stars. For example, 2 fills star01 and star02 with "bullet_small_0".

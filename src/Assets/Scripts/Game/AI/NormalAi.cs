@@ -154,12 +154,7 @@ namespace Assets.Scripts.Game.AI
                 default:
                     // Pushing iCommand past the end abandons the script for good.
                     iCommand = _info.Data.Length + 1;
-                    GameDebug.LogError(string.Format("Thuật toán Ai của Bot không đúng {0} Id = {1} Map = {2}", new object[3]
-                        {
-                            command,
-                            _info.Id,
-                            manager.CurrentMap
-                        }));
+                    GameDebug.LogError(string.Format("Thuật toán Ai của Bot không đúng {0} Id = {1} Map = {2}", command, _info.Id, manager.CurrentMap));
                     return true;
                 case 1:
                     var wait = CommandParser.TryParseF(_info.Data[iCommand + 1]);
