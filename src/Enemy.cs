@@ -227,7 +227,7 @@ public class Enemy : BaseHuman
 		// The player box is 3 units wide and the enemy box 2; both are 1 unit tall around pos.
 		Collider2D[] targets = Physics2D.OverlapAreaAll(new Vector2(pos.x - 1.5f, pos.y - 0.5f), new Vector2(pos.x + 1.5f, pos.y + 0.5f), GameManager.PlayerLayer);
 
-		Collider2D[] targets2 = Physics2D.OverlapAreaAll(new Vector2(pos.x - 1, pos.y - 0.5f), new Vector2(pos.x + 1, pos.y + 0.5f), GameManager.EnemyLayer);
+		Collider2D[] enemyTargets = Physics2D.OverlapAreaAll(new Vector2(pos.x - 1, pos.y - 0.5f), new Vector2(pos.x + 1, pos.y + 0.5f), GameManager.EnemyLayer);
 
 		foreach (Collider2D item in targets)
 		{
@@ -248,7 +248,7 @@ public class Enemy : BaseHuman
 			break;
 		}
 
-		foreach (Collider2D item in targets2)
+		foreach (Collider2D item in enemyTargets)
 		{
 			isBeatten = true;
 			BaseHuman bHuman = item.GetComponent<BaseHuman>();
@@ -332,8 +332,8 @@ public class Enemy : BaseHuman
 
 				for (int i = 0; i < n; i++)
 				{
-					float angle1 = angle + (i - n / 2) * UnityEngine.Random.Range(0.8f, 1);
-					shootAngle(angle1);
+					float newAngle = angle + (i - n / 2) * UnityEngine.Random.Range(0.8f, 1);
+					shootAngle(newAngle);
 				}
 				ThrowBulletShell();
 				break;

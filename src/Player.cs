@@ -235,18 +235,18 @@ public class Player : BaseHuman
     /// <param name="shielddelay"> 无敌时间</param>
     public void AddhieldEffect(float shielddelay)
     {
-        var p1 = Instantiate(GameResource.GetPrefabReource(7), new Vector3(0, -1, 0), Quaternion.Euler(0, 0, 0)) as GameObject;
+        var shield = Instantiate(GameResource.GetPrefabReource(7), new Vector3(0, -1, 0), Quaternion.Euler(0, 0, 0)) as GameObject;
 
-        if (p1 != null)
+        if (shield != null)
         {
-            var ps = p1.GetComponent<ParticleSystem>();
+            var ps = shield.GetComponent<ParticleSystem>();
             ps.Play();
-            p1.transform.parent = MEffects;
-            p1.transform.localPosition = new Vector3(-0.2f, -1.2f, 0f);
+            shield.transform.parent = MEffects;
+            shield.transform.localPosition = new Vector3(-0.2f, -1.2f, 0f);
             
         }
 
-        StartCoroutine(DestoryEffect(p1, shielddelay));
+        StartCoroutine(DestoryEffect(shield, shielddelay));
     }
 
     /// <summary>

@@ -109,23 +109,23 @@ public class UIManager : MonoBehaviour
             {
                 if (i <= index)
                 {
-                    Transform Heart1 = heartbar.transform.FindChild("heart" + i);
-                    if (Heart1)
+                    Transform heart = heartbar.transform.FindChild("heart" + i);
+                    if (heart)
                     {
                         if (heartbar.transform.parent.gameObject.activeSelf)
                         {
-                            Heart1.GetComponent<Animator>().SetTrigger("InAni");
+                            heart.GetComponent<Animator>().SetTrigger("InAni");
                         }
                     }
                 }
                 else
                 {
-                    Transform Heart1 = heartbar.transform.FindChild("heart" + i);
-                    if (Heart1)
+                    Transform heart = heartbar.transform.FindChild("heart" + i);
+                    if (heart)
                     {
                         if (heartbar.transform.parent.gameObject.activeSelf)
                         {
-                            Heart1.GetComponent<Animator>().Play("normal");
+                            heart.GetComponent<Animator>().Play("normal");
                         }
                     }
 
@@ -136,10 +136,10 @@ public class UIManager : MonoBehaviour
         {
             for (int i = lastHeart; i > index; i--)
             {
-                Transform Heart1 = heartbar.transform.FindChild("heart" + i);
-                if (Heart1 != null)
+                Transform heart = heartbar.transform.FindChild("heart" + i);
+                if (heart != null)
                 {
-                    Heart1.GetComponent<Animator>().SetTrigger("OutAni");
+                    heart.GetComponent<Animator>().SetTrigger("OutAni");
                 }
             }
         }
@@ -162,10 +162,10 @@ public class UIManager : MonoBehaviour
 
         for (int i = index; i < lastHeart; i++)
         {
-            Transform Heart1 = heartbar.transform.FindChild("heart" + (i + 1));
-            if (Heart1 != null)
+            Transform heart = heartbar.transform.FindChild("heart" + (i + 1));
+            if (heart != null)
             {
-                Heart1.transform.GetComponent<Animator>().SetTrigger("OutAni");
+                heart.transform.GetComponent<Animator>().SetTrigger("OutAni");
             }
         }
 
